@@ -60,9 +60,9 @@ public class SetToModeVR : MonoBehaviour
 
     void OnVRBackButton()
     {
-        // The full-screen ad appears only when GameData reports ads on. The return from VR happens
+        // The full-screen ad appears only while ads are on. The return from VR happens
         // either way.
-        if (GameData.Instance().GetIsAds())
+        if (!GameManager.Instance.isNoAds)
         {
             Debug.Log("Show admob");
             AdmobController.Instance().ShowFullAd();

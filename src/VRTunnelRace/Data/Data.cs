@@ -97,10 +97,10 @@ namespace VRTunnelRace.Data
             {
                 // Saved as the enum's integer value, so reordering DailyGiftState would change
                 // what existing saves mean. Only the first day starts active.
-                dailyGiftState[i] = (int)DailyGiftState.LOCK;
+                dailyGiftState[i] = (int)DailyGiftState.Lock;
             }
 
-            dailyGiftState[0] = (int)DailyGiftState.ACTIVED;
+            dailyGiftState[0] = (int)DailyGiftState.Available;
 
             IndexThemeTypeChoose = 0;
 

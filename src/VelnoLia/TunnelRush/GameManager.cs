@@ -45,7 +45,7 @@ namespace VelnoLia.TunnelRush
         public int sectionCount;
         int deadCount;
         public FacebookController fbControl;
-        private LoadThemeMain loadThemeMain;
+        private ThemeManager loadThemeMain;
 
         private DataAnalytics dataAnalytic;
 
@@ -203,12 +203,12 @@ namespace VelnoLia.TunnelRush
             // and nothing unlocks. A firstDay in the future gives a negative value, which the
             // check below skips.
             dayElapse = (currentTime - firstDay).Days;
-            // Unlocks one gift per whole UTC day elapsed since firstDay, capped at 7, and only
+            // Opens the gift of each day up to today (gift d on day d, up to 6), and only
             // moves Lock to Available. Already claimed or available gifts are left as they are.
-            // dailyGiftState must hold at least min(dayElapse, 7) entries, or indexing throws.
+            // dailyGiftState must hold at least min(dayElapse + 1, 7) entries, or indexing throws.
             if (dayElapse > 0)
             {
-                int count = Mathf.Min(dayElapse, 7);
+                int count = Mathf.Min(dayElapse + 1, 7);
                 for (int i = 0; i < count; i++)
                 {
                     if (dailyGiftState[i] == DailyGiftState.Lock)
@@ -328,7 +328,9 @@ namespace VelnoLia.TunnelRush
                 isUnlockExMode = isUnlockExMode,
                 isTouchControl = isTouchControl,
                 dailyGiftState = DailyConverted(dailyGiftState),
-                isFirstTimeEx = isFirstTimeEx
+                isFirstTimeEx = isFirstTimeEx,
+                firstDay = firstDay,
+                exTrialCount = exTrialCount
             };
             DataManager.Instance().SaveData(currentData);
         }
@@ -1719,8 +1721,8 @@ namespace VelnoLia.TunnelRush
 
         /// <summary>
         /// Index 0 is always usable. For index n ≥ 1 the unlock flag is isUnlockThemes[n-1], so
-        /// that array needs at least 10 entries for index 10. Indices 3 and 5 may also run on the
-        /// shared numberTrialTheme3 trial. With isRefreshTheme false only the status label changes.
+        /// that array needs at least 10 entries for index 10. Index 3 may also run on the
+        /// numberTrialTheme3 trial. With isRefreshTheme false only the status label changes.
         /// </summary>
         public void LoadDataStatusTheme(int index, bool isRefreshTheme = true)
         {
@@ -1814,17 +1816,6 @@ namespace VelnoLia.TunnelRush
                 case 5:
                     if (isUnlockThemes[4])
                     {
-                        if (isRefreshTheme)
-                        {
-                            ThemeManager.instance.ChooseTheme(5);
-                            settingMenu.ToggleTheme(index);
-                            ThemeManager.instance.AddTexture();
-                            ThemeManager.instance.SaveData();
-                        }
-                    }
-                    else if (numberTrialTheme3 > 0)
-                    {
-                        statusThemeMainText2.text = trialSTR;
                         if (isRefreshTheme)
                         {
                             ThemeManager.instance.ChooseTheme(5);
@@ -2215,14 +2206,13 @@ namespace VelnoLia.TunnelRush
         }
 
         /// <summary>
-        /// Decides the trial/expired badges. The first check, for the first-time state, hides
-        /// exTrialImg and not expireImg. When trials are gone, color mode is switched off.
+        /// Decides the trial/expired badges. When trials are gone, color mode is switched off.
         /// </summary>
         public void LoadXColorStatus()
         {
             if (isFirstTimeXcolor)
             {
-                exTrialImg.SetActive(false);
+                expireImg.SetActive(false);
                 trialImg.SetActive(false);
             }
             else if (isBoughtColor)

@@ -100,7 +100,7 @@ public class HUD : MonoBehaviour
             SimpleTweener.AddTween(() => canvasGroup.alpha, x => canvasGroup.alpha = x, 1f, easeInTime);
             // The arrows only appear for touch input: they slide in after 0.3 s, then grow to
             // twice their size and fade out once showArrowsTime has passed.
-            if (GameManager.Player.inputMode == PlayerControl.InputControlMethod.Touch)
+            if (GameManager.Player.inputMode == PlayerControl.MobileInputMode.Touch)
             {
                 
                 // move and flash arrows

@@ -169,8 +169,8 @@ namespace VelnoLia.TunnelRush
                 }
 
                 // Velocity
-                if (GameManager.CurrentState == GameState.Stop) {
-                    // On the stop screen the tunnel keeps scrolling at a fixed 20 units per
+                if (GameManager.CurrentState == GameManager.GameState.InMenus) {
+                    // In the menus the tunnel keeps scrolling at a fixed 20 units per
                     // second.
                     scrollSpeed = 20f;
                 }
@@ -271,7 +271,7 @@ namespace VelnoLia.TunnelRush
         }
 
         public void ChooseSection () {
-            if (GameManager.Instance.exModeState == ExModeState.On) {
+            if (GameManager.Instance.exModeState == ExModeState.Unlocked) {
                 Debug.Log ("Choose Section ex");
                 sections = sectionsEx;
             } else {

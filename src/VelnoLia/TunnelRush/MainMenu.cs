@@ -36,13 +36,13 @@ namespace VelnoLia.TunnelRush
             count = 0;
             for (int i = 0; i < dailyState.Length; i++)
             {
-                if (dailyState[i] == DailyGiftState.Collectable)
+                if (dailyState[i] == DailyGiftState.Available)
                 {
                     count++;
                 }
             }
-            // The badge appears only when at least one gift is Collectable. For example, two
-            // Collectable entries show "2".
+            // The badge appears only when at least one gift is Available. For example, two
+            // Available entries show "2".
             if (count > 0)
             {
                 notiImg.SetActive(true);

@@ -74,7 +74,7 @@ namespace VelnoLia.TunnelRush {
         private LerpVolume lerpVolume;
         private FadeBloodScreenOverlay fadeBlood;
         private FadingHealth fadingHealth;
-        private FlashWhiteScreenOverlay flashWhite;
+        private FlashWhiteScreen flashWhite;
         private UnityStandardAssets.ImageEffects.MotionBlur blur;
         private LerpSpeed lerpSpeed;
         private FlashWhiteScreen flashWhiteScreen;
@@ -260,7 +260,7 @@ namespace VelnoLia.TunnelRush {
         void FixedUpdate () {
             // While crashed or stopped, acceleration, steering and collision checks are all
             // frozen.
-            if (crashed || GameManager.CurrentState == GameState.Stop) {
+            if (crashed || GameManager.CurrentState == GameManager.GameState.InMenus) {
                 return;
             }
 

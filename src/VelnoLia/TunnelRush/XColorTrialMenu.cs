@@ -59,7 +59,7 @@ namespace VelnoLia.TunnelRush
 
             // Outside the menu, exiting restarts the game. From the menu, it goes back to MainMenu
             // over 0.5 s.
-            if (GameManager.Instance.state != GameManager.GameState.Menu)
+            if (GameManager.Instance.state != GameManager.GameState.InMenus)
             {
                 GameManager.Instance.RestartGameLater();
             }
