@@ -8,13 +8,11 @@ namespace UnityEngine
         bool paused;
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public bool loop { get; set; }
         public bool mute { get; set; }
         public bool isPlaying { get; private set; }
 
         public void Play() { isPlaying = clip != null; paused = false; }
         public void Pause() { paused |= isPlaying; isPlaying = false; }
         public void UnPause() { isPlaying = paused; paused = false; }
-        public void Stop() { isPlaying = paused = false; }
     }
 }

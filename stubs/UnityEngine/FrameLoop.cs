@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float unscaledTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1f;
     }
@@ -23,7 +22,6 @@ namespace UnityEngine
         {
             frame++;
             Time.unscaledDeltaTime = dt;
-            Time.unscaledTime += dt;
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
             foreach (var b in MonoBehaviour.all.ToArray())
@@ -94,7 +92,7 @@ namespace UnityEngine
             Object.DestroyDoomed();
             MonoBehaviour.coroutines.Clear();
             MonoBehaviour.invokes.Clear();
-            Time.time = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = fixedTime = 0f;
+            Time.time = Time.deltaTime = Time.unscaledDeltaTime = fixedTime = 0f;
             Time.timeScale = 1f;
             Input.Reset();
             PlayerPrefs.Reset();

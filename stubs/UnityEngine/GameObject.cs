@@ -26,7 +26,7 @@ namespace UnityEngine
             Refresh();
             foreach (var type in components.Where(t => t != typeof(RectTransform)))
             {
-                Add(type);
+                AddComponent(type);
             }
         }
 
@@ -39,9 +39,9 @@ namespace UnityEngine
             all.Add(this);
         }
 
-        public T AddComponent<T>() where T : Component => (T)Add(typeof(T));
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
-        Component Add(Type type)
+        public Component AddComponent(Type type)
         {
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
@@ -104,7 +104,14 @@ namespace UnityEngine
             }
         }
 
-        public static GameObject Find(string name) => all.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+        /// <summary>The first active object of that name; "A/B" finds the child path B under the first active A.</summary>
+        public static GameObject Find(string name)
+        {
+            var parts = name.Split('/', 2);
+            var found = all.FirstOrDefault(g => g.name == parts[0] && g.activeInHierarchy);
+            found = parts.Length == 1 || found == null ? found : found.transform.Find(parts[1])?.gameObject;
+            return found != null && found.activeInHierarchy ? found : null;
+        }
 
         /// <summary>Wakes or puts to sleep the behaviours here and below when activeInHierarchy changed.</summary>
         internal void Refresh()
@@ -135,7 +142,7 @@ namespace UnityEngine
             copy.transform.localScale = transform.localScale;
             foreach (var c in components.Where(c => !(c is Transform)))
             {
-                map[c] = copy.Add(c.GetType());
+                map[c] = copy.AddComponent(c.GetType());
             }
             foreach (var child in transform.children)
             {

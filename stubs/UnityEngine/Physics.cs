@@ -68,7 +68,7 @@ namespace UnityEngine
             float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
             hitInfo = default;
-            var dir = direction / direction.magnitude;
+            var dir = direction.normalized;
             bool found = false;
             foreach (var box in Object.FindObjectsOfType<BoxCollider>())
             {

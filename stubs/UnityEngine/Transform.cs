@@ -37,10 +37,6 @@ namespace UnityEngine
             set => localRotation = Quaternion.Euler(value);
         }
 
-        public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
-
         public Vector3 TransformPoint(Vector3 point)
         {
             var p = localPosition + localRotation * Vector3.Scale(localScale, point);
@@ -91,8 +87,21 @@ namespace UnityEngine
 
         public void Translate(Vector3 translation) => position += rotation * translation;
 
-        /// <summary>The direct child of that name, active or not.</summary>
-        public Transform Find(string name) => children.Find(c => c.name == name);
+        public void LookAt(Vector3 worldPosition, Vector3 worldUp) => rotation = Quaternion.LookRotation(worldPosition - position, worldUp);
+
+        /// <summary>The child of that name, active or not; "A/B" walks a path of children.</summary>
+        public Transform Find(string path)
+        {
+            var t = this;
+            foreach (var part in path.Split('/'))
+            {
+                if ((t = t.children.Find(c => c.name == part)) == null)
+                {
+                    break;
+                }
+            }
+            return t;
+        }
     }
 
     public class RectTransform : Transform

@@ -39,12 +39,14 @@ namespace VelnoLia.TunnelRush
         {
             messageText.text = message;
             Fade(1f, fadeTime);
-            for (float end = Time.time + duration; Time.time < end; yield return null)
+            float end = Time.time + duration;
+            while (Time.time < end)
             {
                 if (countdown)
                 {
                     messageText.text = message + " " + Mathf.CeilToInt(end - Time.time);
                 }
+                yield return null;
             }
             Fade(0f, fadeTime);
         }

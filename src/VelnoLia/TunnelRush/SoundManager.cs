@@ -34,7 +34,8 @@ namespace VelnoLia.TunnelRush
 
         public static void PlaySfx(string name)
         {
-            instance.sfxSource.PlayOneShot(GetClip(name));
+            instance.sfxSource.clip = GetClip(name);
+            instance.sfxSource.Play();
         }
 
         public static void PauseMusic(float fadeTime)

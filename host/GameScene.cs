@@ -1,0 +1,550 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityStandardAssets.ImageEffects;
+using VelnoLia;
+using VelnoLia.TunnelRush;
+
+namespace Host
+{
+    /// <summary>
+    /// The game's scene as the Unity editor held it, built in code: objects named as the scripts
+    /// find them, every field the scripts use wired, blank named placeholders for the art. It is
+    /// built under an inactive root, so every behaviour wakes with its fields already set.
+    /// </summary>
+    public static class GameScene
+    {
+        static readonly string[] themeNames = { "Classic", "Sci-fi", "Matrix", "Autumn", "Ice", "Fire", "Neon", "Desert", "Ocean", "Space", "Candy" };
+        static readonly string[] obstacleNames = { "Fire", "Golden", "Ice", "Metal", "Rock", "Default" };
+        static readonly string[] soundNames = { "IntroLoop", "GameLoop", "ButtonPress", "Pause", "Explosion", "Speed", "Shield", "Coin" };
+
+        public static GameObject Build()
+        {
+            LayerMask.Register(9, "Interactable");
+            GameObject root = new GameObject("Scene");
+            root.SetActive(false);
+
+            GameObject managers = Make(root.transform, "GameManager");
+            GameManager gm = managers.AddComponent<GameManager>();
+            ThemeManager themes = managers.AddComponent<ThemeManager>();
+            SkylightManager sky = managers.AddComponent<SkylightManager>();
+            SetToModeVR modes = managers.AddComponent<SetToModeVR>();
+            gm.fbControl = gm.fbController = managers.AddComponent<FacebookController>();
+            themes.ObstacleTexture = managers.AddComponent<ObstacleLoad>().obstacleTextureArray = Textures(obstacleNames);
+            SoundManager sound = managers.AddComponent<SoundManager>();
+            managers.AddComponent<LerpVolume>().enabled = false;
+            managers.AddComponent<TimeColorAsync>();
+            sound.clips = Array.ConvertAll(soundNames, n => new AudioClip { name = n });
+            sound.musicSource = managers.AddComponent<AudioSource>();
+            sound.musicSource.loop = true;
+            sound.sfxSource = managers.AddComponent<AudioSource>();
+
+            Texture2D[][] sets = Array.ConvertAll(themeNames, n => Textures(n + " 1", n + " 2"));
+            themes.DefaultThemes = sets[0];
+            themes.Themes1 = sets[1];
+            themes.Themes2 = sets[2];
+            themes.Themes3 = sets[3];
+            themes.Themes4 = sets[4];
+            themes.Themes5 = sets[5];
+            themes.Themes6 = sets[6];
+            themes.Themes7 = sets[7];
+            themes.Themes8 = sets[8];
+            themes.Themes9 = sets[9];
+            themes.Themes10 = sets[10];
+            sky.SkyLights = new[] { Mat("Skybox Day", null), Mat("Skybox Night", null) };
+
+            BuildLevels(root.transform, themes);
+            PlayerControl player = BuildPlayer(root.transform, themes);
+            MenuSystem menu = BuildMenus(root.transform, gm, themes, sky, modes);
+            GameObject vr = BuildMenusVR(root.transform, gm, modes);
+            modes.normalModeObjs = new[] { menu.gameObject, player.PlayerCamera };
+            modes.vrModeObjs = new[] { vr, player.PlayerVRCamera };
+
+            root.SetActive(true);
+            return root;
+        }
+
+        /// <summary>
+        /// Block prefabs under an inactive holder, and the sections built from them: normal 0 (behind
+        /// the menus) to 8, Ex 0 to 10, each ended by a block holding a SectionBreak; section 4 goes
+        /// outside the tunnel and back in.
+        /// </summary>
+        static void BuildLevels(Transform root, ThemeManager themes)
+        {
+            Transform prefabs = Make(root, "Prefabs").transform;
+            prefabs.gameObject.SetActive(false);
+            Material tunnel = Mat("Tunnel", new Texture2D { name = "Grid" });
+            Material obstacle = Mat("Obstacle", null);
+
+            LevelBlock coins = Block(prefabs, "Coins", tunnel);
+            for (int z = 10; z < 50; z += 10)
+            {
+                Pickup<ItemMoney>(coins.transform, "Coin", new Vector3(0f, -8f, z));
+            }
+            Make(coins.transform, "Lamp", new Vector3(0f, 9f, 25f)).AddComponent<PositionInTunnel>();
+            LevelBlock pillar = Block(prefabs, "Pillar", tunnel);
+            Obstacle(pillar.transform, "Pillar", new Vector3(0f, -7f, 25f), new Vector3(3f, 6f, 2f), obstacle);
+            LevelBlock slab = Block(prefabs, "Slab", tunnel);
+            Obstacle(slab.transform, "Slab", new Vector3(0f, -7f, 25f), new Vector3(12f, 6f, 2f), obstacle);
+            LevelBlock spinner = Block(prefabs, "Spinner", tunnel);
+            GameObject axle = Make(spinner.transform, "Axle", new Vector3(0f, 0f, 25f));
+            axle.AddComponent<Rotator>().speed = 60f;
+            Obstacle(axle.transform, "Arm", new Vector3(0f, -5f, 0f), new Vector3(2f, 10f, 1f), obstacle);
+            LevelBlock items = Block(prefabs, "Items", tunnel);
+            Pickup<ItemHealth>(items.transform, "Shield", new Vector3(0f, -8f, 15f));
+            Pickup<ItemBoost>(items.transform, "Boost", new Vector3(8f, 0f, 25f));
+            Pickup<ItemSlow>(items.transform, "Slow", new Vector3(0f, 8f, 35f));
+            Pickup<ItemMoney>(items.transform, "Coin", new Vector3(-8f, 0f, 25f));
+
+            LevelBlock end = Block(prefabs, "SectionEnd", tunnel);
+            Pickup<SectionBreak>(end.transform, "SectionBreak", new Vector3(0f, 0f, 25f), 30f).message = "Level Up";
+            LevelBlock outside = Block(prefabs, "GoOutside", tunnel);
+            outside.gameObject.AddComponent<SwitchInsideOutside>().insideTunnel = false;
+            LevelBlock inside = Block(prefabs, "BackInside", tunnel);
+            inside.gameObject.AddComponent<SwitchInsideOutside>();
+            Pickup<SectionBreak>(inside.transform, "SectionBreak", new Vector3(0f, 0f, 25f), 30f).message = "Level Up";
+
+            LevelManager levels = Make(root, "LevelManager").AddComponent<LevelManager>();
+            LevelBlock[] blocks = { coins, pillar, slab, spinner, items };
+            themes.levelsNormal = levels.sectionsNormal = Sections(levels.transform, "Normal", 9, blocks, end, outside, inside);
+            themes.levelsEx = levels.sectionsEx = Sections(levels.transform, "Ex", 11, blocks, end, outside, inside);
+        }
+
+        static LevelSection[] Sections(Transform parent, string name, int count, LevelBlock[] blocks, LevelBlock end, LevelBlock outside, LevelBlock inside)
+        {
+            LevelSection[] sections = new LevelSection[count];
+            for (int i = 0; i < count; i++)
+            {
+                sections[i] = Make(parent, name + i).AddComponent<LevelSection>();
+                sections[i].blocks = blocks;
+                sections[i].sectionLength = 52f;
+                sections[i].firstBlock = i == 4 ? outside : null;
+                sections[i].lastBlock = i == 4 ? inside : end;
+            }
+            return sections;
+        }
+
+        /// <summary>
+        /// A tunnel piece 50 long (tagged "Tunnel", its texture named "Grid") as a LevelBlock.
+        /// </summary>
+        static LevelBlock Block(Transform parent, string name, Material tunnel)
+        {
+            GameObject block = Make(parent, name);
+            GameObject piece = Make(block.transform, "Tunnel");
+            piece.tag = "Tunnel";
+            piece.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = "Tunnel", bounds = new Bounds(new Vector3(0f, 0f, 25f), new Vector3(20f, 20f, 50f)) };
+            piece.AddComponent<MeshRenderer>().sharedMaterial = tunnel;
+            return block.AddComponent<LevelBlock>();
+        }
+
+        static void Obstacle(Transform parent, string name, Vector3 position, Vector3 size, Material material)
+        {
+            GameObject go = Make(parent, name, position);
+            go.tag = "Obstacle";
+            go.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = name, bounds = new Bounds(Vector3.zero, size) };
+            go.AddComponent<MeshRenderer>().sharedMaterial = material;
+            go.AddComponent<BoxCollider>().size = size;
+        }
+
+        /// <summary>
+        /// An Interactable on the "Interactable" layer with a square collider, thin along the tunnel.
+        /// </summary>
+        static T Pickup<T>(Transform parent, string name, Vector3 position, float size = 2f) where T : Interactable
+        {
+            GameObject go = Make(parent, name, position);
+            go.layer = 9;
+            go.AddComponent<BoxCollider>().size = new Vector3(size, size, 1f);
+            return go.AddComponent<T>();
+        }
+
+        /// <summary>
+        /// The turning root, the player 8 below its centre with its normal and VR cameras, and the
+        /// broken-glass and star particles.
+        /// </summary>
+        static PlayerControl BuildPlayer(Transform root, ThemeManager themes)
+        {
+            GameObject go = Make(Make(root, "PlayerRoot").transform, "Player", new Vector3(0f, -8f, 0f));
+            PlayerControl player = go.AddComponent<PlayerControl>();
+            go.AddComponent<LerpSpeed>().enabled = false;
+            player.PlayerCamera = PlayerCamera(go.transform, "PlayerCamera");
+            player.PlayerVRCamera = PlayerCamera(go.transform, "PlayerVRCamera");
+            GameObject broken = Make(go.transform, "BrokenGlass");
+            player.brokenParticle = broken.AddComponent<ParticleSystem>();
+            player.brokenParticle.maxParticles = 50;
+            themes.brokenParticle = broken.AddComponent<ParticleSystemRenderer>();
+            themes.brokenParticle.sharedMaterial = Mat("BrokenGlass", null);
+            broken.SetActive(false);
+            GameObject stars = Make(go.transform, "Stars", new Vector3(0f, 8f, 30f));
+            player.starParticle = stars.AddComponent<ParticleSystem>();
+            player.starParticle.maxParticles = 100;
+            stars.AddComponent<ParticleTurbulence>();
+            return player;
+        }
+
+        static GameObject PlayerCamera(Transform parent, string name)
+        {
+            GameObject go = Make(parent, name);
+            go.tag = "MainCamera";
+            go.AddComponent<Camera>();
+            go.AddComponent<FadingHealth>().enabled = false;
+            go.AddComponent<FadeBloodScreenOverlay>().enabled = false;
+            go.AddComponent<FlashWhiteScreen>();
+            go.AddComponent<MotionBlur>().enabled = false;
+            go.AddComponent<CameraShake>();
+            go.AddComponent<CameraLookAhead>();
+            return go;
+        }
+
+        /// <summary>
+        /// The normal UI: MenuSystem with its screens, HUD, teleport button, control choice and
+        /// tutorial.
+        /// </summary>
+        static MenuSystem BuildMenus(Transform root, GameManager gm, ThemeManager themes, SkylightManager sky, SetToModeVR modes)
+        {
+            MenuSystem menu = Menu(root, "MenuSystem");
+            Transform ui = menu.transform;
+
+            GameObject hud = Ui(ui, "HUD");
+            hud.AddComponent<CanvasGroup>();
+            menu.HUD = hud.AddComponent<HUD>();
+            foreach (string panel in new[] { "Distance", "Money", "Speed", "Shield" })
+            {
+                Label(Ui(hud.transform, panel + "Panel").transform, panel);
+            }
+            Img(hud.transform, "LeftArrow");
+            Img(hud.transform, "RightArrow");
+            gm.progressBar = Progress(hud.transform);
+            gm.teleBtn = Btn(ui, "Teleport");
+            gm.teleBtn.gameObject.SetActive(false);
+
+            MainMenu main = Screen<MainMenu>(menu, "MainMenu");
+            Transform m = main.transform;
+            gm.goldText = main.goldText = Label(m, "Gold");
+            main.notiImg = Img(m, "DailyBadge");
+            main.notiText = Label(main.notiImg.transform, "Count");
+            gm.VrOnButton = Btn(m, "VrOn").gameObject;
+            gm.VrOffButton = Btn(m, "VrOff").gameObject;
+            gm.ExModeOnBtn = Btn(m, "ExModeOn").gameObject;
+            gm.ExModeOffBtn = Btn(m, "ExModeOff").gameObject;
+            gm.exTrialImg = Img(m, "ExTrial");
+            gm.exExpiredImg = Img(m, "ExExpired");
+            gm.ColorOnButton = Btn(m, "ColorOn").gameObject;
+            gm.ColorOffButton = Btn(m, "ColorOff").gameObject;
+            gm.trialImg = Img(m, "ColorTrial");
+            gm.expireImg = Img(m, "ColorExpired");
+            gm.SoundGO = Btn(m, "Sound").GetComponent<Image>();
+            gm.SoundOnImg = new Sprite { name = "SoundOn" };
+            gm.SoundOffImg = new Sprite { name = "SoundOff" };
+            themes.themeSwipe = ThemeCarousel(m, "ThemeCarousel", 150f, out gm.statusThemeMainText2);
+            themes.themeNormalSwipe = ThemeCarousel(m, "ThemeCarouselNormal", -150f, out gm.statusThemeNormal);
+
+            Screen<MenuScreen>(menu, "PauseMenu");
+            Transform dead = Screen<MenuScreen>(menu, "RestartMenu").transform;
+            gm.continueTxt = Label(dead, "Continue", "Continue?");
+            gm.reviveBtn = Btn(dead, "Revive");
+            gm.reviveTyoeImg = Ui(dead, "ReviveType").AddComponent<RawImage>();
+            gm.videoAds = new Texture2D { name = "VideoAds" };
+            gm.goldTexture = new Texture2D { name = "Gold" };
+            gm.restartBtn = Btn(dead, "Restart");
+            gm.homeBtn = Btn(dead, "Home");
+            gm.restartLastBtn = Btn(dead, "RestartLast");
+            gm.homeLastBtn = Btn(dead, "HomeLast");
+            gm.image = new Texture2D { name = "ShareImage" };
+
+            StoreMenu store = Screen<StoreMenu>(menu, "StoreMenu");
+            Transform s = store.transform;
+            string[] products = { "NoAds", "Pro", "Theme1", "Theme2", "Skylight" };
+            store.BuyObject = Array.ConvertAll(products, p => Btn(s, "Buy" + p).gameObject);
+            store.OwnedObject = Array.ConvertAll(products, p => Img(s, "Owned" + p));
+            store.TrialButton = Btn(s, "Trial").gameObject;
+            store.timeTrial = Label(s, "TrialTimes");
+            store.TrialDetail = Img(s, "TrialDetail");
+            store.BuyDetail = Img(s, "BuyDetail");
+            store.TrialDetail.SetActive(false);
+            store.BuyDetail.SetActive(false);
+            store.FbButton = Btn(s, "FacebookShare");
+            store.TwitterButton = Btn(s, "TwitterShare");
+
+            Screen<MenuScreen>(menu, "EndGame");
+            GameObject suggestion = Ui(Screen<MenuScreen>(menu, "SuggestionMenu").transform, "SuggestionCarousel");
+            SuggestionScroll art = suggestion.AddComponent<SuggestionScroll>();
+            RectTransform[] parts = CarouselParts(suggestion.transform);
+            art.panelTransform = parts[0];
+            art.center = parts[1];
+            art.btnLeft = parts[2];
+            art.btnRight = parts[3];
+            art.imgArray = new RawImage[6];
+            for (int i = 0; i < 6; i++)
+            {
+                art.imgArray[i] = Ui(parts[0], "Suggestion" + i, i * 200f).AddComponent<RawImage>();
+                art.imgArray[i].texture = new Texture2D { name = "Suggestion" + i };
+            }
+            art.distanceRoll = 600f;
+
+            gm.settingMenu = BuildShop(menu, themes, sky);
+            Screen<MenuScreen>(menu, "ExModeMenu");
+            XColorTrialMenu colorTrial = Screen<XColorTrialMenu>(menu, "XColorTrialMenu");
+            colorTrial.trialText = Label(colorTrial.transform, "TrialText", "Watch a video: 5 colour runs").gameObject;
+            colorTrial.expireText = Label(colorTrial.transform, "ExpireText", "Colour trial over").gameObject;
+            colorTrial.trialBtn = Btn(colorTrial.transform, "Trial");
+            Label(colorTrial.trialBtn.transform, "Text", "Watch video");
+            Screen<MenuScreen>(menu, "XColorExpireMenu");
+
+            DailyMenu daily = gm.dailyMenu = Screen<DailyMenu>(menu, "DailyGiftMenu");
+            daily.giftGold = new[] { 10, 20, 30, 40, 50, 60, 100 };
+            daily.giftButtons = new Button[7];
+            for (int i = 0; i < 7; i++)
+            {
+                daily.giftButtons[i] = Btn(daily.transform, "Gift" + i);
+            }
+            daily.stateSprites = new[] { new Sprite { name = "GiftLocked" }, new Sprite { name = "GiftReady" }, new Sprite { name = "GiftCollected" } };
+            daily.doublePanel = Btn(daily.transform, "Double").gameObject;
+
+            GameObject choose = Ui(ui, "ChooseControl");
+            ChooseControl control = choose.AddComponent<ChooseControl>();
+            control.timeText = Label(choose.transform, "Time");
+            control.touchMark = Img(choose.transform, "TouchSelected");
+            control.acceMark = Img(choose.transform, "TiltSelected");
+            choose.SetActive(false);
+            modes.ChooseControl = choose;
+
+            gm.TutorialPanel = Ui(ui, "TutorialPanel");
+            gm.TutorialPanel.AddComponent<TutorialPanel>().steps = new[] { Img(gm.TutorialPanel.transform, "Step1"), Img(gm.TutorialPanel.transform, "Step2"), Img(gm.TutorialPanel.transform, "Step3") };
+            gm.TutorialPanel.SetActive(false);
+            return menu;
+        }
+
+        /// <summary>
+        /// The shop (SettingMenu): five tabs in Tab order, eleven theme and six obstacle choices with
+        /// a lock and a grey picture for each that can be bought, and the skybox choices.
+        /// </summary>
+        static SettingMenu BuildShop(MenuSystem menu, ThemeManager themes, SkylightManager sky)
+        {
+            SettingMenu shop = Screen<SettingMenu>(menu, "SettingMenu");
+            Transform t = shop.transform;
+            GrayLockShop gray = shop.grayShop = shop.gameObject.AddComponent<GrayLockShop>();
+            shop.imgActive = new Sprite { name = "TabOn" };
+            shop.imgDeactive = new Sprite { name = "TabOff" };
+            string[] tabs = Enum.GetNames(typeof(Tab));
+            shop.Tabs = Array.ConvertAll(tabs, n => Btn(t, "Tab" + n).gameObject);
+            shop.TabContents = Array.ConvertAll(tabs, n => Ui(t, n + "Items"));
+            shop.prices = Array.ConvertAll(Enum.GetNames(typeof(Price)), n => Img(shop.TabContents[(int)Tab.Extra].transform, n + "Price"));
+
+            shop.toggleTheme = Choices(shop.TabContents[(int)Tab.Color].transform, "Theme", 11, out shop.LockThemes, out gray.themeImages);
+            themes.toggleThemes = shop.toggleTheme;
+            for (int i = 0; i < 11; i++)
+            {
+                ThemeButtonClick click = shop.toggleTheme[i].gameObject.AddComponent<ThemeButtonClick>();
+                click.index = i;
+                shop.toggleTheme[i].onValueChanged.AddListener(on => { if (on) click.ChooseThisIndex(); });
+            }
+            themes.toggleObstacles = Choices(shop.TabContents[(int)Tab.Obstacle].transform, "Obstacle", 6, out shop.LockObs, out gray.obsImages);
+            shop.toggleObs = Array.ConvertAll(themes.toggleObstacles, toggle => toggle.gameObject);
+
+            Transform skies = shop.TabContents[(int)Tab.Background].transform;
+            ToggleGroup skyGroup = skies.gameObject.AddComponent<ToggleGroup>();
+            sky.togglesSkylight = new Toggle[sky.SkyLights.Length];
+            for (int i = 0; i < sky.SkyLights.Length; i++)
+            {
+                GameObject go = Btn(skies, "SkyToggle" + i).gameObject;
+                sky.togglesSkylight[i] = go.AddComponent<Toggle>();
+                sky.togglesSkylight[i].group = skyGroup;
+                go.AddComponent<SkylightButtonClick>().index = i;
+                go.AddComponent<ButtonCheckSkylight>();
+            }
+            shop.toggleSky = Array.ConvertAll(sky.togglesSkylight, toggle => toggle.gameObject);
+
+            shop.goldText = Label(t, "Gold");
+            shop.panelTele = Img(t, "TeleportPanel");
+            shop.panelTele.SetActive(false);
+            shop.lockTele = Img(t, "TeleportLock");
+            shop.dailyNoti = Img(t, "DailyBadge");
+            shop.dailyTxt = Label(shop.dailyNoti.transform, "Count");
+            shop.dailyImgAnim = Img(t, "DailyBlink");
+            shop.confirmPanel = Img(t, "NotEnoughGold");
+            shop.confirmPanel.SetActive(false);
+            return shop;
+        }
+
+        /// <summary>
+        /// Choice slots in one toggle group: slot i shows a picture and holds the toggle "NameToggle{i}"
+        /// (Button, Toggle and ButtonCheckSetting on one object); every slot but the first also holds a
+        /// lock, and its picture is the one the shop greys.
+        /// </summary>
+        static Toggle[] Choices(Transform parent, string name, int count, out GameObject[] locks, out Image[] pictures)
+        {
+            ToggleGroup group = parent.gameObject.AddComponent<ToggleGroup>();
+            Toggle[] toggles = new Toggle[count];
+            locks = new GameObject[count - 1];
+            pictures = new Image[count - 1];
+            for (int i = 0; i < count; i++)
+            {
+                GameObject slot = Img(parent, name + "Slot" + i);
+                GameObject go = Btn(slot.transform, name + "Toggle" + i).gameObject;
+                toggles[i] = go.AddComponent<Toggle>();
+                toggles[i].group = group;
+                go.AddComponent<ButtonCheckSetting>();
+                if (i > 0)
+                {
+                    locks[i - 1] = Img(slot.transform, name + "Lock" + i);
+                    pictures[i - 1] = slot.GetComponent<Image>();
+                }
+            }
+            return toggles;
+        }
+
+        /// <summary>
+        /// MenuSystemVR, shown in VR only: a left and a right MenuSystem with the death, pause and
+        /// credits store screens, and a gaze button that clicks itself.
+        /// </summary>
+        static GameObject BuildMenusVR(Transform root, GameManager gm, SetToModeVR modes)
+        {
+            GameObject vr = Ui(root, "MenuSystemVR");
+            MenuSystemVR menus = gm.menuSystemVR = vr.AddComponent<MenuSystemVR>();
+            menus.menuLeft = MenuVR(vr.transform, "MenuLeft", out gm.progressBarLeft);
+            menus.menuRight = MenuVR(vr.transform, "MenuRight", out gm.progressBarRight);
+            Button gaze = Btn(menus.menuLeft.transform.Find("RestartMenu"), "GazeHome");
+            AutoClickButton auto = gaze.gameObject.AddComponent<AutoClickButton>();
+            auto.button = gaze;
+            auto.delayTime = 2f;
+            gaze.onClick.AddListener(gm.BackFromVR);
+            modes.imageInfo = Img(vr.transform, "VRInfo").GetComponent<Image>();
+            modes.textInfo = Label(modes.imageInfo.transform, "Text", "Put the phone in the VR headset");
+            modes.imageInfo.gameObject.SetActive(false);
+            return vr;
+        }
+
+        static MenuSystem MenuVR(Transform parent, string name, out ProgressBar progress)
+        {
+            MenuSystem menu = Menu(parent, name);
+            progress = Progress(menu.transform);
+            Screen<MenuScreen>(menu, "RestartMenu");
+            Screen<MenuScreen>(menu, "PauseMenu");
+            StoreMenu2 store = Screen<StoreMenu2>(menu, "StoreMenu");
+            Transform s = store.transform;
+            store.CreditsText = Label(s, "Credits");
+            store.StatusReward = Label(s, "Reward");
+            store.StatusTheme1 = Label(s, "Theme1");
+            store.StatusTheme2 = Label(s, "Theme2");
+            store.StatusTheme3 = Label(s, "Theme3");
+            store.StatusSkylight = Label(s, "Skylight");
+            store.StatusPro = Label(s, "Pro");
+            store.StatusNoAds = Label(s, "NoAds");
+            return menu;
+        }
+
+        /// <summary>
+        /// A MenuSystem with its info popup, black fader (on at launch) and white flash.
+        /// </summary>
+        static MenuSystem Menu(Transform parent, string name)
+        {
+            MenuSystem menu = Ui(parent, name).AddComponent<MenuSystem>();
+            GameObject popup = Ui(menu.transform, "InfoPopup");
+            popup.AddComponent<CanvasGroup>().alpha = 0f;
+            menu.infoPopup = popup.AddComponent<InfoPopup>();
+            menu.infoPopup.messageText = Label(popup.transform, "Message");
+            menu.fader = Img(menu.transform, "Fader").AddComponent<CanvasGroup>();
+            menu.flash = Img(menu.transform, "Flash").AddComponent<CanvasGroup>();
+            menu.flash.alpha = 0f;
+            return menu;
+        }
+
+        /// <summary>
+        /// A screen of a MenuSystem: hidden, with the CanvasGroup its fades use.
+        /// </summary>
+        static T Screen<T>(MenuSystem menu, string name) where T : MenuScreen
+        {
+            GameObject go = Ui(menu.transform, name);
+            go.AddComponent<CanvasGroup>().alpha = 0f;
+            go.SetActive(false);
+            return go.AddComponent<T>();
+        }
+
+        static ProgressBar Progress(Transform parent)
+        {
+            ProgressBar bar = Ui(parent, "ProgressBar").AddComponent<ProgressBar>();
+            bar.progressBar = Ui(bar.transform, "Fill", 0f, 0f, 400f).AddComponent<Image>();
+            bar.recordTxt = Label(bar.transform, "Record");
+            bar.recordLine = Ui(bar.transform, "RecordLine");
+            return bar;
+        }
+
+        /// <summary>
+        /// A main-menu theme carousel: the eleven theme names 200 apart on a sliding panel.
+        /// </summary>
+        static SwipeScrollView ThemeCarousel(Transform parent, string name, float y, out Text status)
+        {
+            GameObject go = Ui(parent, name, 0f, y);
+            SwipeScrollView view = go.AddComponent<SwipeScrollView>();
+            RectTransform[] parts = CarouselParts(go.transform);
+            view.panelTransform = parts[0];
+            view.center = parts[1];
+            view.btnLeft = parts[2];
+            view.btnRight = parts[3];
+            view.textArray = new Text[themeNames.Length];
+            for (int i = 0; i < themeNames.Length; i++)
+            {
+                view.textArray[i] = Label(parts[0], "Theme" + i, themeNames[i], i * 200f);
+            }
+            view.distanceRoll = themeNames.Length * 100f;
+            status = Label(go.transform, "Status", "", 0f, -60f);
+            return view;
+        }
+
+        /// <summary>
+        /// The sliding panel, the centre mark and the two arrows ("BtnLeft", "BtnRight") of a carousel.
+        /// </summary>
+        static RectTransform[] CarouselParts(Transform parent)
+        {
+            GameObject[] parts = { Ui(parent, "Panel"), Ui(parent, "Center"), Ui(parent, "BtnLeft", -300f), Ui(parent, "BtnRight", 300f) };
+            return Array.ConvertAll(parts, go => (RectTransform)go.transform);
+        }
+
+        static GameObject Make(Transform parent, string name, Vector3 position = default)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.SetParent(parent);
+            go.transform.localPosition = position;
+            return go;
+        }
+
+        static GameObject Ui(Transform parent, string name, float x = 0f, float y = 0f, float width = 100f)
+        {
+            GameObject go = new GameObject(name, typeof(RectTransform));
+            go.transform.SetParent(parent);
+            RectTransform rect = (RectTransform)go.transform;
+            rect.anchoredPosition = new Vector2(x, y);
+            rect.sizeDelta = new Vector2(width, 100f);
+            return go;
+        }
+
+        static Text Label(Transform parent, string name, string text = "", float x = 0f, float y = 0f)
+        {
+            Text label = Ui(parent, name, x, y).AddComponent<Text>();
+            label.text = text;
+            return label;
+        }
+
+        static GameObject Img(Transform parent, string name)
+        {
+            GameObject go = Ui(parent, name);
+            go.AddComponent<Image>();
+            return go;
+        }
+
+        static Button Btn(Transform parent, string name)
+        {
+            return Img(parent, name).AddComponent<Button>();
+        }
+
+        static Texture2D[] Textures(params string[] names)
+        {
+            return Array.ConvertAll(names, n => new Texture2D { name = n });
+        }
+
+        static Material Mat(string name, Texture2D texture)
+        {
+            return new Material(Shader.Find("Standard")) { name = name, mainTexture = texture };
+        }
+    }
+}
