@@ -36,7 +36,6 @@ namespace Host
             managers.AddComponent<TimeColorAsync>();
             sound.clips = Array.ConvertAll(soundNames, n => new AudioClip { name = n });
             sound.musicSource = managers.AddComponent<AudioSource>();
-            sound.musicSource.loop = true;
             sound.sfxSource = managers.AddComponent<AudioSource>();
 
             Texture2D[][] sets = Array.ConvertAll(themeNames, n => Textures(n + " 1", n + " 2"));
@@ -71,8 +70,7 @@ namespace Host
         /// </summary>
         static void BuildLevels(Transform root, ThemeManager themes)
         {
-            Transform prefabs = Make(root, "Prefabs").transform;
-            prefabs.gameObject.SetActive(false);
+            Transform prefabs = Hidden(Make(root, "Prefabs")).transform;
             Material tunnel = Mat("Tunnel", new Texture2D { name = "Grid" });
             Material obstacle = Mat("Obstacle", null);
 
@@ -168,12 +166,11 @@ namespace Host
             go.AddComponent<LerpSpeed>().enabled = false;
             player.PlayerCamera = PlayerCamera(go.transform, "PlayerCamera");
             player.PlayerVRCamera = PlayerCamera(go.transform, "PlayerVRCamera");
-            GameObject broken = Make(go.transform, "BrokenGlass");
+            GameObject broken = Hidden(Make(go.transform, "BrokenGlass"));
             player.brokenParticle = broken.AddComponent<ParticleSystem>();
             player.brokenParticle.maxParticles = 50;
             themes.brokenParticle = broken.AddComponent<ParticleSystemRenderer>();
             themes.brokenParticle.sharedMaterial = Mat("BrokenGlass", null);
-            broken.SetActive(false);
             GameObject stars = Make(go.transform, "Stars", new Vector3(0f, 8f, 30f));
             player.starParticle = stars.AddComponent<ParticleSystem>();
             player.starParticle.maxParticles = 100;
@@ -201,7 +198,7 @@ namespace Host
         /// </summary>
         static MenuSystem BuildMenus(Transform root, GameManager gm, ThemeManager themes, SkylightManager sky, SetToModeVR modes)
         {
-            MenuSystem menu = Menu(root, "MenuSystem");
+            MenuSystem menu = gm.menuSystem = Menu(root, "MenuSystem");
             Transform ui = menu.transform;
 
             GameObject hud = Ui(ui, "HUD");
@@ -214,8 +211,7 @@ namespace Host
             Img(hud.transform, "LeftArrow");
             Img(hud.transform, "RightArrow");
             gm.progressBar = Progress(hud.transform);
-            gm.teleBtn = Btn(ui, "Teleport");
-            gm.teleBtn.gameObject.SetActive(false);
+            gm.teleBtn = Hidden(Btn(ui, "Teleport").gameObject).GetComponent<Button>();
 
             MainMenu main = Screen<MainMenu>(menu, "MainMenu");
             Transform m = main.transform;
@@ -224,11 +220,11 @@ namespace Host
             main.notiText = Label(main.notiImg.transform, "Count");
             gm.VrOnButton = Btn(m, "VrOn").gameObject;
             gm.VrOffButton = Btn(m, "VrOff").gameObject;
-            gm.ExModeOnBtn = Btn(m, "ExModeOn").gameObject;
+            gm.ExModeOnBtn = Hidden(Btn(m, "ExModeOn").gameObject);
             gm.ExModeOffBtn = Btn(m, "ExModeOff").gameObject;
             gm.exTrialImg = Img(m, "ExTrial");
             gm.exExpiredImg = Img(m, "ExExpired");
-            gm.ColorOnButton = Btn(m, "ColorOn").gameObject;
+            gm.ColorOnButton = Hidden(Btn(m, "ColorOn").gameObject);
             gm.ColorOffButton = Btn(m, "ColorOff").gameObject;
             gm.trialImg = Img(m, "ColorTrial");
             gm.expireImg = Img(m, "ColorExpired");
@@ -258,10 +254,8 @@ namespace Host
             store.OwnedObject = Array.ConvertAll(products, p => Img(s, "Owned" + p));
             store.TrialButton = Btn(s, "Trial").gameObject;
             store.timeTrial = Label(s, "TrialTimes");
-            store.TrialDetail = Img(s, "TrialDetail");
-            store.BuyDetail = Img(s, "BuyDetail");
-            store.TrialDetail.SetActive(false);
-            store.BuyDetail.SetActive(false);
+            store.TrialDetail = Hidden(Img(s, "TrialDetail"));
+            store.BuyDetail = Hidden(Img(s, "BuyDetail"));
             store.FbButton = Btn(s, "FacebookShare");
             store.TwitterButton = Btn(s, "TwitterShare");
 
@@ -300,17 +294,15 @@ namespace Host
             daily.stateSprites = new[] { new Sprite { name = "GiftLocked" }, new Sprite { name = "GiftReady" }, new Sprite { name = "GiftCollected" } };
             daily.doublePanel = Btn(daily.transform, "Double").gameObject;
 
-            GameObject choose = Ui(ui, "ChooseControl");
+            GameObject choose = Hidden(Ui(ui, "ChooseControl"));
             ChooseControl control = choose.AddComponent<ChooseControl>();
             control.timeText = Label(choose.transform, "Time");
             control.touchMark = Img(choose.transform, "TouchSelected");
             control.acceMark = Img(choose.transform, "TiltSelected");
-            choose.SetActive(false);
             modes.ChooseControl = choose;
 
-            gm.TutorialPanel = Ui(ui, "TutorialPanel");
+            gm.TutorialPanel = Hidden(Ui(ui, "TutorialPanel"));
             gm.TutorialPanel.AddComponent<TutorialPanel>().steps = new[] { Img(gm.TutorialPanel.transform, "Step1"), Img(gm.TutorialPanel.transform, "Step2"), Img(gm.TutorialPanel.transform, "Step3") };
-            gm.TutorialPanel.SetActive(false);
             return menu;
         }
 
@@ -330,7 +322,7 @@ namespace Host
             shop.TabContents = Array.ConvertAll(tabs, n => Ui(t, n + "Items"));
             shop.prices = Array.ConvertAll(Enum.GetNames(typeof(Price)), n => Img(shop.TabContents[(int)Tab.Extra].transform, n + "Price"));
 
-            shop.toggleTheme = Choices(shop.TabContents[(int)Tab.Color].transform, "Theme", 11, out shop.LockThemes, out gray.themeImages);
+            shop.toggleTheme = Choices<ButtonCheckTheme>(shop.TabContents[(int)Tab.Color].transform, "Theme", 11, out shop.LockThemes, out gray.themeImages);
             themes.toggleThemes = shop.toggleTheme;
             for (int i = 0; i < 11; i++)
             {
@@ -338,7 +330,7 @@ namespace Host
                 click.index = i;
                 shop.toggleTheme[i].onValueChanged.AddListener(on => { if (on) click.ChooseThisIndex(); });
             }
-            themes.toggleObstacles = Choices(shop.TabContents[(int)Tab.Obstacle].transform, "Obstacle", 6, out shop.LockObs, out gray.obsImages);
+            themes.toggleObstacles = Choices<ButtonCheckObstacle>(shop.TabContents[(int)Tab.Obstacle].transform, "Obstacle", 6, out shop.LockObs, out gray.obsImages);
             shop.toggleObs = Array.ConvertAll(themes.toggleObstacles, toggle => toggle.gameObject);
 
             Transform skies = shop.TabContents[(int)Tab.Background].transform;
@@ -355,23 +347,21 @@ namespace Host
             shop.toggleSky = Array.ConvertAll(sky.togglesSkylight, toggle => toggle.gameObject);
 
             shop.goldText = Label(t, "Gold");
-            shop.panelTele = Img(t, "TeleportPanel");
-            shop.panelTele.SetActive(false);
+            shop.panelTele = Hidden(Img(t, "TeleportPanel"));
             shop.lockTele = Img(t, "TeleportLock");
             shop.dailyNoti = Img(t, "DailyBadge");
             shop.dailyTxt = Label(shop.dailyNoti.transform, "Count");
             shop.dailyImgAnim = Img(t, "DailyBlink");
-            shop.confirmPanel = Img(t, "NotEnoughGold");
-            shop.confirmPanel.SetActive(false);
+            shop.confirmPanel = Hidden(Img(t, "NotEnoughGold"));
             return shop;
         }
 
         /// <summary>
         /// Choice slots in one toggle group: slot i shows a picture and holds the toggle "NameToggle{i}"
-        /// (Button, Toggle and ButtonCheckSetting on one object); every slot but the first also holds a
+        /// (Button, Toggle and the check T that flips it, on one object); every slot but the first also holds a
         /// lock, and its picture is the one the shop greys.
         /// </summary>
-        static Toggle[] Choices(Transform parent, string name, int count, out GameObject[] locks, out Image[] pictures)
+        static Toggle[] Choices<T>(Transform parent, string name, int count, out GameObject[] locks, out Image[] pictures) where T : MonoBehaviour
         {
             ToggleGroup group = parent.gameObject.AddComponent<ToggleGroup>();
             Toggle[] toggles = new Toggle[count];
@@ -383,7 +373,7 @@ namespace Host
                 GameObject go = Btn(slot.transform, name + "Toggle" + i).gameObject;
                 toggles[i] = go.AddComponent<Toggle>();
                 toggles[i].group = group;
-                go.AddComponent<ButtonCheckSetting>();
+                go.AddComponent<T>();
                 if (i > 0)
                 {
                     locks[i - 1] = Img(slot.transform, name + "Lock" + i);
@@ -408,9 +398,8 @@ namespace Host
             auto.button = gaze;
             auto.delayTime = 2f;
             gaze.onClick.AddListener(gm.BackFromVR);
-            modes.imageInfo = Img(vr.transform, "VRInfo").GetComponent<Image>();
+            modes.imageInfo = Hidden(Img(vr.transform, "VRInfo")).GetComponent<Image>();
             modes.textInfo = Label(modes.imageInfo.transform, "Text", "Put the phone in the VR headset");
-            modes.imageInfo.gameObject.SetActive(false);
             return vr;
         }
 
@@ -454,9 +443,8 @@ namespace Host
         /// </summary>
         static T Screen<T>(MenuSystem menu, string name) where T : MenuScreen
         {
-            GameObject go = Ui(menu.transform, name);
+            GameObject go = Hidden(Ui(menu.transform, name));
             go.AddComponent<CanvasGroup>().alpha = 0f;
-            go.SetActive(false);
             return go.AddComponent<T>();
         }
 
@@ -505,6 +493,12 @@ namespace Host
             GameObject go = new GameObject(name);
             go.transform.SetParent(parent);
             go.transform.localPosition = position;
+            return go;
+        }
+
+        static GameObject Hidden(GameObject go)
+        {
+            go.SetActive(false);
             return go;
         }
 

@@ -23,6 +23,7 @@ public class ButtonCheckSetting : MonoBehaviour
     public void ToogleClick()
     {
         Debug.Log("ToogleClick");
+        if (toogle == null) toogle = GetComponentInChildren<Toggle>();
         if (toogle.isOn)
         {
             toogle.isOn = false;

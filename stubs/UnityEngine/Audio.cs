@@ -13,6 +13,6 @@ namespace UnityEngine
 
         public void Play() { isPlaying = clip != null; paused = false; }
         public void Pause() { paused |= isPlaying; isPlaying = false; }
-        public void UnPause() { isPlaying = paused; paused = false; }
+        public void UnPause() { isPlaying |= paused; paused = false; }
     }
 }

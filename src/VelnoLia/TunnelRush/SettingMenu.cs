@@ -342,7 +342,7 @@ namespace VelnoLia.TunnelRush
                 // The tab refresh has to reactivate toggleTheme[themeId + 1] before ToogleClick
                 // selects it, because locked toggles are hidden.
                 LoadData();
-                toggleTheme[(themeId + 1)].GetComponentInParent<ButtonCheckSetting>().ToogleClick();
+                toggleTheme[(themeId + 1)].GetComponentInParent<ButtonCheckTheme>().ToogleClick();
             }
             else
             {
@@ -371,7 +371,7 @@ namespace VelnoLia.TunnelRush
 
                 // Refresh first so toggleObs[obsId + 1] is active before it is selected.
                 LoadData();
-                toggleObs[(obsId + 1)].GetComponentInParent<ButtonCheckSetting>().ToogleClick();
+                toggleObs[(obsId + 1)].GetComponentInParent<ButtonCheckObstacle>().ToogleClick();
             }
             else
             {
