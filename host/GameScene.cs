@@ -66,7 +66,8 @@ namespace Host
         /// <summary>
         /// Block prefabs under an inactive holder, and the sections built from them: normal 0 (behind
         /// the menus) to 8, Ex 0 to 10, each ended by a block holding a SectionBreak; section 4 goes
-        /// outside the tunnel and back in.
+        /// outside the tunnel and back in. A section is 53 blocks of 50, so eight fill the normal
+        /// run's 21300 and ten the Ex run's 26700.
         /// </summary>
         static void BuildLevels(Transform root, ThemeManager themes)
         {

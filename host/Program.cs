@@ -20,12 +20,8 @@ namespace Host
 
         const string help = @"commands:
   wait S                  run S seconds of frames
-  send OBJECT METHOD [ARG] what a button, toggle or event trigger does (OBJECT may be a path A/B)
-                          e.g. send GameManager OnStartBtnClick | PauseGame | ResumeGame | OnClickButtonRevive
-                          | RestartGame | OnShowMainMenu | GoSettingMenu | GoStore | VRToogleButtonClick
-                          | ExModeToggleButtonClick | ColorToogleButtonClick | SoundButtonClick | OnClickTele
-                          send SettingMenu OnClickTheme | UnlockThemesClick 2 | ExitSetting, send ThemeToggle3 ToogleClick,
-                          send DailyGiftMenu OnClickGift 0, send ChooseControl ChooseTouch, send TutorialPanel OnClickTutorial
+  send OBJECT METHOD [ARG] what a button, toggle or event trigger does (OBJECT may be a path A/B), e.g.
+                          send GameManager OnStartBtnClick, send SettingMenu UnlockThemesClick 2, send ThemeToggle3 ToogleClick
   steer left|right|off    hold the Horizontal axis
   key space|escape        release a key
   tap CAROUSEL left|right tap an arrow of ThemeCarousel, ThemeCarouselNormal or SuggestionCarousel
@@ -75,14 +71,7 @@ namespace Host
                     Drag(arg, float.Parse(words[2], CultureInfo.InvariantCulture));
                     break;
                 case "rate":
-                    if (MobileNativeRateUs.Current == null)
-                    {
-                        Console.WriteLine("no rate dialog is open");
-                    }
-                    else
-                    {
-                        MobileNativeRateUs.Current.Answer(Enum.Parse<MNDialogResult>(arg, true));
-                    }
+                    MobileNativeRateUs.Current?.Answer(Enum.Parse<MNDialogResult>(arg, true));
                     break;
                 case "pause":
                 case "resume":
@@ -100,18 +89,9 @@ namespace Host
             return true;
         }
 
-        /// <summary>
-        /// The active object of that name, or the path A/B/C below the active object A.
-        /// </summary>
         static GameObject Find(string path)
         {
-            string[] names = path.Split('/');
-            GameObject go = GameObject.Find(names[0]);
-            for (int i = 1; i < names.Length && go != null; i++)
-            {
-                Transform child = go.transform.Find(names[i]);
-                go = child == null ? null : child.gameObject;
-            }
+            GameObject go = GameObject.Find(path);
             if (go == null)
             {
                 Console.WriteLine("no active object " + path);
@@ -121,19 +101,9 @@ namespace Host
 
         static object Parse(string word)
         {
-            if (int.TryParse(word, out int i))
-            {
-                return i;
-            }
-            if (float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out float f))
-            {
-                return f;
-            }
-            if (bool.TryParse(word, out bool b))
-            {
-                return b;
-            }
-            return word;
+            return int.TryParse(word, out int i) ? i
+                : float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f
+                : bool.TryParse(word, out bool b) ? b : (object)word;
         }
 
         /// <summary>
@@ -177,42 +147,18 @@ namespace Host
             Console.WriteLine($"state {gm.state} | gold {gm.GetGold()} | shields {player.health} | distance {GameManager.LevelManager.TotalDistance:0.0}"
                 + $" | speed {player.Speed:0.0} | record {gm.GetRecord():0.0} | credits +{gm.CurrentCredit} (total {gm.CreditRewardsGM})"
                 + $" | player at ({at.x:0.0}, {at.y:0.0})");
-            for (int i = 0; i < scene.transform.childCount; i++)
+            List<string> items = new List<string>();
+            Walk(scene.transform, items);
+            if (items.Count > 0)
             {
-                Transform top = scene.transform.GetChild(i);
-                List<string> items = new List<string>();
-                if (top is RectTransform && top.gameObject.activeSelf)
-                {
-                    Walk(top, items);
-                }
-                if (items.Count > 0)
-                {
-                    Line(top.name, items);
-                }
+                Line(scene.name, items);
             }
-
-            List<string> overlays = new List<string>();
             Camera camera = Camera.main;
-            FadeBloodScreenOverlay blood = camera.GetComponent<FadeBloodScreenOverlay>();
-            FadingHealth blink = camera.GetComponent<FadingHealth>();
-            FlashWhiteScreen white = camera.GetComponent<FlashWhiteScreen>();
-            if (blood.enabled && blood.strength > 0f)
-            {
-                overlays.Add($"blood {blood.strength:0.00}");
-            }
-            if (blink.enabled)
-            {
-                overlays.Add($"grace blink {blink.strength:0}");
-            }
-            if (white.strength > 0f)
-            {
-                overlays.Add($"white flash {white.strength:0.00}");
-            }
-            if (camera.GetComponent<MotionBlur>().enabled)
-            {
-                overlays.Add("motion blur");
-            }
-            Console.WriteLine("overlays: " + (overlays.Count == 0 ? "none" : string.Join(", ", overlays)));
+            float blood = camera.GetComponent<FadeBloodScreenOverlay>().strength;
+            float white = camera.GetComponent<FlashWhiteScreen>().strength;
+            string overlays = (blood > 0f ? $" blood {blood:0.00}" : "") + (camera.GetComponent<FadingHealth>().enabled ? " grace-blink" : "")
+                + (white > 0f ? $" white {white:0.00}" : "") + (camera.GetComponent<MotionBlur>().enabled ? " motion-blur" : "");
+            Console.WriteLine("overlays:" + (overlays == "" ? " none" : overlays));
             AudioSource music = UnityEngine.Object.FindObjectOfType<SoundManager>().musicSource;
             Console.WriteLine($"music: {(music.clip == null ? "none" : music.clip.name)} {(music.isPlaying ? "playing" : "not playing")}"
                 + $", volume {music.volume:0.00}{(music.mute ? ", muted" : "")}");
@@ -243,7 +189,7 @@ namespace Host
                             shown = child.GetChild(j);
                         }
                     }
-                    items.Add(Describe(shown));
+                    items.Add(t.name + " at " + Describe(shown));
                     continue;
                 }
                 bool apart = group != null || t.GetComponent<MenuSystem>() != null;
