@@ -34,7 +34,7 @@ namespace VelnoLia.TunnelRush
                 // never re-enables it.
                 trialText.SetActive(false);
                 expireText.SetActive(true);
-                trialBtn.GetComponentInChildren<Text>().text = "Expired";
+                trialBtn.GetComponentInChildren<Text>(true).text = "Expired";
                 trialBtn.interactable = false;
             }
         }
