@@ -46,6 +46,25 @@ namespace Tests
             FrameLoop.Run(seconds);
         }
 
+        /// <summary>The main menu's start button, then the control choice's countdown.</summary>
+        protected static void StartRun()
+        {
+            Send("GameManager", "OnStartBtnClick");
+            for (int i = 0; i < 30 && Gm.state != GameManager.GameState.Playing; i++)
+            {
+                Run(0.5f);
+            }
+            Assert.Equal(GameManager.GameState.Playing, Gm.state);
+        }
+
+        /// <summary>What a crash does, then the death screen's delay.</summary>
+        protected static void Die()
+        {
+            GameManager.Player.crashed = true;
+            GameManager.OnGameOver();
+            Run(2);
+        }
+
         protected static void Send(string obj, string method, object arg = null)
         {
             GameObject target = GameObject.Find(obj);

@@ -16,13 +16,6 @@ namespace Tests
     {
         static PlayerControl P => GameManager.Player;
 
-        static void StartRun()
-        {
-            Send("GameManager", "OnStartBtnClick");
-            Run(4.5f);
-            Assert.Equal(GameManager.GameState.Playing, Gm.state);
-        }
-
         /// <summary>Puts an active T of the tunnel just ahead of the player for one fixed step.</summary>
         static void Meet<T>(Func<T, bool> which = null) where T : Component
         {

@@ -17,20 +17,6 @@ namespace Tests
     {
         static string ThemeTexture => ThemeManager.instance.levelsNormal[0].overrrideTunnelTexture.name;
 
-        static void StartRun()
-        {
-            Send("GameManager", "OnStartBtnClick");
-            Run(5);
-            Assert.Equal(GameManager.GameState.Playing, Gm.state);
-        }
-
-        static void Die()
-        {
-            GameManager.OnGameOver();
-            Run(2);
-            Assert.True(Shown("RestartMenu"));
-        }
-
         /// <summary>The carousel's text nearest its centre, as the player sees it.</summary>
         static string Centred(string carousel)
         {
