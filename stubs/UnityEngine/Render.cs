@@ -28,7 +28,6 @@ namespace UnityEngine
         public static void SetGlobalFloat(string name, float value) { globals[name] = value; }
         public static void SetGlobalVector(string name, Vector3 value) { globals[name] = value; }
         public static float GetGlobalFloat(string name) => globals.TryGetValue(name, out var v) ? (float)v : 0f;
-        public static Vector3 GetGlobalVector(string name) => globals.TryGetValue(name, out var v) ? (Vector3)v : Vector3.zero;
         public static void Reset() { globals.Clear(); }
     }
 
