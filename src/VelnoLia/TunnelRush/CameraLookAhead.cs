@@ -9,13 +9,7 @@ namespace VelnoLia.TunnelRush
     public class CameraLookAhead : MonoBehaviour
     {
         const float LOOK_AHEAD = 30f;
-        bool insideTunnel = true;
-
-        public bool InsideTunnel
-        {
-            get => insideTunnel;
-            set => insideTunnel = value;
-        }
+        public bool InsideTunnel = true;
 
         void LateUpdate()
         {
@@ -23,7 +17,7 @@ namespace VelnoLia.TunnelRush
             Vector3 position = transform.position;
             Vector3 target = position + LOOK_AHEAD * Vector3.forward + level.CalcOffset(position.z + LOOK_AHEAD) - level.CameraOffset;
             Vector3 toCentre = new Vector3(-position.x, -position.y, 0f);
-            transform.LookAt(target, insideTunnel ? toCentre : -toCentre);
+            transform.LookAt(target, InsideTunnel ? toCentre : -toCentre);
         }
     }
 }
