@@ -339,20 +339,25 @@ namespace Tests
             Assert.Equal(total, Gm.CreditRewardsGM);
         }
 
+        /// <summary>The death screen's revive button, which costs the given gold, then the next crash.</summary>
+        static void ReviveThenCrash(int cost)
+        {
+            Assert.True(Shown("MenuSystem/RestartMenu/Revive"));
+            int gold = Gm.GetGold();
+            Send("GameManager", "OnClickButtonRevive");
+            Assert.Equal(GameManager.GameState.Playing, Gm.state);
+            Assert.Equal(gold - cost, Gm.GetGold());
+            Run(2.5f);
+            Crash();
+        }
+
         [Fact]
         public void ReviveChoicesFollowRevivesLeftProVideoAndGold()
         {
             StartRun();
             Crash();
             Assert.Equal("VideoAds", Gm.reviveTyoeImg.texture.name);
-            Assert.True(Shown("MenuSystem/RestartMenu/Revive"));
-            int gold = Gm.GetGold();
-            Send("GameManager", "OnClickButtonRevive");
-            Assert.Equal(GameManager.GameState.Playing, Gm.state);
-            Assert.Equal(gold, Gm.GetGold());
-
-            Run(2.5f);
-            Crash();
+            ReviveThenCrash(0);
             Assert.Equal("Gold", Gm.reviveTyoeImg.texture.name);
             Assert.False(Shown("MenuSystem/RestartMenu/Revive"));
             Assert.True(Shown("MenuSystem/RestartMenu/RestartLast") && Shown("MenuSystem/RestartMenu/HomeLast"));
@@ -363,23 +368,9 @@ namespace Tests
             Gm.isPro = true;
             Crash();
             Assert.False(Shown("MenuSystem/RestartMenu/ReviveType"));
-            Assert.True(Shown("MenuSystem/RestartMenu/Revive"));
-            gold = Gm.GetGold();
-            Send("GameManager", "OnClickButtonRevive");
-            Assert.Equal(GameManager.GameState.Playing, Gm.state);
-            Assert.Equal(gold, Gm.GetGold());
-
-            Run(2.5f);
-            Crash();
+            ReviveThenCrash(0);
             Assert.Equal("Gold", Gm.reviveTyoeImg.texture.name);
-            Assert.True(Shown("MenuSystem/RestartMenu/Revive"));
-            gold = Gm.GetGold();
-            Send("GameManager", "OnClickButtonRevive");
-            Assert.Equal(gold - 150, Gm.GetGold());
-            Assert.Equal(GameManager.GameState.Playing, Gm.state);
-
-            Run(2.5f);
-            Crash();
+            ReviveThenCrash(150);
             Assert.False(Shown("MenuSystem/RestartMenu/Revive"));
             Assert.True(Shown("MenuSystem/RestartMenu/RestartLast"));
         }
