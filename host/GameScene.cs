@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
 using VelnoLia;
@@ -211,57 +212,79 @@ namespace Host
             }
             Img(hud.transform, "LeftArrow");
             Img(hud.transform, "RightArrow");
+            Btn(hud.transform, "Pause", gm.PauseGame);
             gm.progressBar = Progress(hud.transform);
-            gm.teleBtn = Hidden(Btn(ui, "Teleport").gameObject).GetComponent<Button>();
+            gm.teleBtn = Hidden(Btn(ui, "Teleport", gm.OnClickTele).gameObject).GetComponent<Button>();
 
             MainMenu main = Screen<MainMenu>(menu, "MainMenu");
             Transform m = main.transform;
             gm.goldText = main.goldText = Label(m, "Gold");
             main.notiImg = Img(m, "DailyBadge");
             main.notiText = Label(main.notiImg.transform, "Count");
-            gm.VrOnButton = Btn(m, "VrOn").gameObject;
-            gm.VrOffButton = Btn(m, "VrOff").gameObject;
-            gm.ExModeOnBtn = Hidden(Btn(m, "ExModeOn").gameObject);
-            gm.ExModeOffBtn = Btn(m, "ExModeOff").gameObject;
+            Btn(m, "Start", gm.OnStartBtnClick);
+            Btn(m, "Store", gm.GoStore);
+            Btn(m, "Shop", gm.GoSettingMenu);
+            Btn(m, "GoPro", gm.UpgradeProMainClick);
+            gm.VrOnButton = Btn(m, "VrOn", gm.VRToogleButtonClick).gameObject;
+            gm.VrOffButton = Btn(m, "VrOff", gm.VRToogleButtonClick).gameObject;
+            gm.ExModeOnBtn = Hidden(Btn(m, "ExModeOn", gm.ExModeToggleButtonClick).gameObject);
+            gm.ExModeOffBtn = Btn(m, "ExModeOff", gm.ExModeToggleButtonClick).gameObject;
             gm.exTrialImg = Img(m, "ExTrial");
             gm.exExpiredImg = Img(m, "ExExpired");
-            gm.ColorOnButton = Hidden(Btn(m, "ColorOn").gameObject);
-            gm.ColorOffButton = Btn(m, "ColorOff").gameObject;
+            gm.ColorOnButton = Hidden(Btn(m, "ColorOn", gm.ColorToogleButtonClick).gameObject);
+            gm.ColorOffButton = Btn(m, "ColorOff", gm.ColorToogleButtonClick).gameObject;
             gm.trialImg = Img(m, "ColorTrial");
-            gm.expireImg = Img(m, "ColorExpired");
-            gm.SoundGO = Btn(m, "Sound").GetComponent<Image>();
+            gm.expireImg = Btn(m, "ColorExpired", gm.GoXColorExpireMenu).gameObject;
+            gm.SoundGO = Btn(m, "Sound", gm.SoundButtonClick).GetComponent<Image>();
+            Btn(m, "StatusLeft", gm.LeftButtonStatusClick);
+            Btn(m, "StatusRight", gm.RightButtonStatusClick);
+            Btn(m, "Share", gm.ShareButtonClick);
+            Btn(m, "Rate", gm.RateButtonClick);
+            Btn(m, "MoreGames", gm.MoreGame);
             gm.SoundOnImg = new Sprite { name = "SoundOn" };
             gm.SoundOffImg = new Sprite { name = "SoundOff" };
             themes.themeSwipe = ThemeCarousel(m, "ThemeCarousel", 150f, out gm.statusThemeMainText2);
             themes.themeNormalSwipe = ThemeCarousel(m, "ThemeCarouselNormal", -150f, out gm.statusThemeNormal);
 
-            Screen<MenuScreen>(menu, "PauseMenu");
+            Transform pause = Screen<MenuScreen>(menu, "PauseMenu").transform;
+            Btn(pause, "Resume", gm.ResumeGame);
+            Btn(pause, "Restart", gm.RestartGame, gm.AddRestartCount);
+            Btn(pause, "Home", gm.OnShowMainMenu, gm.AddHomeCount);
             Transform dead = Screen<MenuScreen>(menu, "RestartMenu").transform;
             gm.continueTxt = Label(dead, "Continue", "Continue?");
-            gm.reviveBtn = Btn(dead, "Revive");
+            gm.reviveBtn = Btn(dead, "Revive", gm.OnClickButtonRevive);
             gm.reviveTyoeImg = Ui(dead, "ReviveType").AddComponent<RawImage>();
             gm.videoAds = new Texture2D { name = "VideoAds" };
             gm.goldTexture = new Texture2D { name = "Gold" };
-            gm.restartBtn = Btn(dead, "Restart");
-            gm.homeBtn = Btn(dead, "Home");
-            gm.restartLastBtn = Btn(dead, "RestartLast");
-            gm.homeLastBtn = Btn(dead, "HomeLast");
+            gm.restartBtn = Btn(dead, "Restart", gm.RestartGame, gm.AddRestartCount);
+            gm.homeBtn = Btn(dead, "Home", gm.OnShowMainMenu, gm.AddHomeCount);
+            gm.restartLastBtn = Btn(dead, "RestartLast", gm.RestartGame, gm.AddRestartCount);
+            gm.homeLastBtn = Btn(dead, "HomeLast", gm.OnShowMainMenu, gm.AddHomeCount);
             gm.image = new Texture2D { name = "ShareImage" };
 
             StoreMenu store = Screen<StoreMenu>(menu, "StoreMenu");
             Transform s = store.transform;
             string[] products = { "NoAds", "Pro", "Theme1", "Theme2", "Skylight" };
-            store.BuyObject = Array.ConvertAll(products, p => Btn(s, "Buy" + p).gameObject);
+            store.BuyObject = new[] { Btn(s, "BuyNoAds", gm.NoAdsButtonClick).gameObject, Btn(s, "BuyPro", gm.UpgradeProButtonClick).gameObject,
+                Btn(s, "BuyTheme1", store.BuyTheme1Detail).gameObject, Img(s, "BuyTheme2"), Img(s, "BuySkylight") };
             store.OwnedObject = Array.ConvertAll(products, p => Img(s, "Owned" + p));
-            store.TrialButton = Btn(s, "Trial").gameObject;
+            store.TrialButton = Btn(s, "Trial", store.TrialTheme1Detail).gameObject;
             store.timeTrial = Label(s, "TrialTimes");
             store.TrialDetail = Hidden(Img(s, "TrialDetail"));
             store.BuyDetail = Hidden(Img(s, "BuyDetail"));
-            store.FbButton = Btn(s, "FacebookShare");
-            store.TwitterButton = Btn(s, "TwitterShare");
+            Label(store.BuyDetail.transform, "Text", "Sci-fi: 2500 credits in the VR store");
+            store.FbButton = Btn(store.TrialDetail.transform, "FacebookShare", gm.FacebookShareTrialButtonClick, store.SetDisableFBButton);
+            store.TwitterButton = Btn(store.TrialDetail.transform, "TwitterShare", gm.TwitterShareTrialButtonClick, store.SetDisableTwitterButton);
+            Btn(store.TrialDetail.transform, "TrialVideo", gm.WatchVideoAdsTrialButtonClick);
+            Btn(s, "Exit", store.ExitStore);
 
-            Screen<MenuScreen>(menu, "EndGame");
-            GameObject suggestion = Ui(Screen<MenuScreen>(menu, "SuggestionMenu").transform, "SuggestionCarousel");
+            Transform end = Screen<MenuScreen>(menu, "EndGame").transform;
+            gm.normalRestartBtn = Btn(end, "Restart", gm.NormalRestart, gm.AddRestartCount);
+            Btn(end, "Home", gm.OnShowMainMenu, gm.AddHomeCount);
+            Transform suggest = Screen<MenuScreen>(menu, "SuggestionMenu").transform;
+            Btn(suggest, "Skip", gm.SuggestionGoToMain);
+            Btn(suggest, "Shop", gm.SuggestToStore);
+            GameObject suggestion = Ui(suggest, "SuggestionCarousel");
             SuggestionScroll art = suggestion.AddComponent<SuggestionScroll>();
             RectTransform[] parts = CarouselParts(suggestion.transform);
             art.panelTransform = parts[0];
@@ -276,34 +299,49 @@ namespace Host
             }
             art.distanceRoll = 600f;
 
-            gm.settingMenu = BuildShop(menu, themes, sky);
-            Screen<MenuScreen>(menu, "ExModeMenu");
+            gm.settingMenu = BuildShop(menu, gm, themes, sky);
+            ExModeMenu exOffer = Screen<ExModeMenu>(menu, "ExModeMenu");
+            Label(exOffer.transform, "Text", "Ex mode comes with Pro");
+            Btn(exOffer.transform, "Upgrade", exOffer.OnClickUpgrade);
+            Btn(exOffer.transform, "Exit", exOffer.OnClickExit);
             XColorTrialMenu colorTrial = Screen<XColorTrialMenu>(menu, "XColorTrialMenu");
             colorTrial.trialText = Label(colorTrial.transform, "TrialText", "Watch a video: 5 colour runs").gameObject;
             colorTrial.expireText = Label(colorTrial.transform, "ExpireText", "Colour trial over").gameObject;
-            colorTrial.trialBtn = Btn(colorTrial.transform, "Trial");
+            colorTrial.trialBtn = Btn(colorTrial.transform, "Trial", colorTrial.OnClickTrial);
             Label(colorTrial.trialBtn.transform, "Text", "Watch video");
-            Screen<MenuScreen>(menu, "XColorExpireMenu");
+            Btn(colorTrial.transform, "Upgrade", colorTrial.OnClickUpgrade);
+            Btn(colorTrial.transform, "BuyColor", colorTrial.OnClickBuyXColor);
+            Btn(colorTrial.transform, "Exit", colorTrial.OnClickExit);
+            XColorExpireMenu colorOffer = Screen<XColorExpireMenu>(menu, "XColorExpireMenu");
+            Label(colorOffer.transform, "Text", "Colour runs used up");
+            Btn(colorOffer.transform, "BuyColor", colorOffer.OnClickUpgrade);
+            Btn(colorOffer.transform, "Exit", colorOffer.OnClickExit);
 
             DailyMenu daily = gm.dailyMenu = Screen<DailyMenu>(menu, "DailyGiftMenu");
             daily.giftGold = new[] { 10, 20, 30, 40, 50, 60, 100 };
             daily.giftButtons = new Button[7];
             for (int i = 0; i < 7; i++)
             {
-                daily.giftButtons[i] = Btn(daily.transform, "Gift" + i);
+                int day = i;
+                daily.giftButtons[i] = Btn(daily.transform, "Gift" + i, () => daily.OnClickGift(day));
             }
             daily.stateSprites = new[] { new Sprite { name = "GiftLocked" }, new Sprite { name = "GiftReady" }, new Sprite { name = "GiftCollected" } };
-            daily.doublePanel = Btn(daily.transform, "Double").gameObject;
+            daily.doublePanel = Btn(daily.transform, "Double", daily.OnClickDouble).gameObject;
+            Btn(daily.transform, "Back", daily.OnClickBack);
 
             GameObject choose = Hidden(Ui(ui, "ChooseControl"));
             ChooseControl control = choose.AddComponent<ChooseControl>();
             control.timeText = Label(choose.transform, "Time");
-            control.touchMark = Img(choose.transform, "TouchSelected");
-            control.acceMark = Img(choose.transform, "TiltSelected");
+            control.touchMark = Img(Btn(choose.transform, "Touch", control.ChooseTouch).transform, "TouchSelected");
+            control.acceMark = Img(Btn(choose.transform, "Tilt", control.ChooseAcce).transform, "TiltSelected");
+            Btn(choose.transform, "Go", gm.StartRaceAfterChoose);
             modes.ChooseControl = choose;
 
-            gm.TutorialPanel = Hidden(Ui(ui, "TutorialPanel"));
-            gm.TutorialPanel.AddComponent<TutorialPanel>().steps = new[] { Img(gm.TutorialPanel.transform, "Step1"), Img(gm.TutorialPanel.transform, "Step2"), Img(gm.TutorialPanel.transform, "Step3") };
+            Button tutorialButton = Btn(ui, "TutorialPanel");
+            gm.TutorialPanel = Hidden(tutorialButton.gameObject);
+            TutorialPanel tutorial = gm.TutorialPanel.AddComponent<TutorialPanel>();
+            tutorial.steps = new[] { Img(tutorialButton.transform, "Step1"), Img(tutorialButton.transform, "Step2"), Img(tutorialButton.transform, "Step3") };
+            tutorialButton.onClick.AddListener(tutorial.OnClickTutorial);
             return menu;
         }
 
@@ -311,7 +349,7 @@ namespace Host
         /// The shop (SettingMenu): five tabs in Tab order, eleven theme and six obstacle choices with
         /// a lock and a grey picture for each that can be bought, and the skybox choices.
         /// </summary>
-        static SettingMenu BuildShop(MenuSystem menu, ThemeManager themes, SkylightManager sky)
+        static SettingMenu BuildShop(MenuSystem menu, GameManager gm, ThemeManager themes, SkylightManager sky)
         {
             SettingMenu shop = Screen<SettingMenu>(menu, "SettingMenu");
             Transform t = shop.transform;
@@ -319,11 +357,17 @@ namespace Host
             shop.imgActive = new Sprite { name = "TabOn" };
             shop.imgDeactive = new Sprite { name = "TabOff" };
             string[] tabs = Enum.GetNames(typeof(Tab));
-            shop.Tabs = Array.ConvertAll(tabs, n => Btn(t, "Tab" + n).gameObject);
+            UnityAction[] tabClicks = { shop.OnClickExtra, shop.OnClickTheme, shop.OnClickObstacle, shop.TabSkylightClick, shop.OnClickCharacter };
+            shop.Tabs = Array.ConvertAll(tabs, n => Btn(t, "Tab" + n, tabClicks[(int)Enum.Parse<Tab>(n)]).gameObject);
             shop.TabContents = Array.ConvertAll(tabs, n => Ui(t, n + "Items"));
-            shop.prices = Array.ConvertAll(Enum.GetNames(typeof(Price)), n => Img(shop.TabContents[(int)Tab.Extra].transform, n + "Price"));
+            Transform extra = shop.TabContents[(int)Tab.Extra].transform;
+            shop.prices = new[] { Btn(extra, "ProPrice", shop.UnlockProClick).gameObject, Btn(extra, "NoAdsPrice", shop.UnlockNoAdsClick).gameObject,
+                Btn(extra, "XColorPrice", shop.UnlockXColorClick).gameObject };
+            Btn(extra, "Gold1000", shop.Unlock1kGoldClick);
+            Btn(extra, "VideoGold", shop.OnClickVideoEarnGold);
+            Btn(extra, "Restore", gm.RestoreButtonClick);
 
-            shop.toggleTheme = Choices<ButtonCheckTheme>(shop.TabContents[(int)Tab.Color].transform, "Theme", 11, out shop.LockThemes, out gray.themeImages);
+            shop.toggleTheme = Choices<ButtonCheckTheme>(shop.TabContents[(int)Tab.Color].transform, "Theme", 11, shop.UnlockThemesClick, out shop.LockThemes, out gray.themeImages);
             themes.toggleThemes = shop.toggleTheme;
             for (int i = 0; i < 11; i++)
             {
@@ -331,7 +375,7 @@ namespace Host
                 click.index = i;
                 shop.toggleTheme[i].onValueChanged.AddListener(on => { if (on) click.ChooseThisIndex(); });
             }
-            themes.toggleObstacles = Choices<ButtonCheckObstacle>(shop.TabContents[(int)Tab.Obstacle].transform, "Obstacle", 6, out shop.LockObs, out gray.obsImages);
+            themes.toggleObstacles = Choices<ButtonCheckObstacle>(shop.TabContents[(int)Tab.Obstacle].transform, "Obstacle", 6, shop.UnlockObsClick, out shop.LockObs, out gray.obsImages);
             shop.toggleObs = Array.ConvertAll(themes.toggleObstacles, toggle => toggle.gameObject);
 
             Transform skies = shop.TabContents[(int)Tab.Background].transform;
@@ -348,21 +392,27 @@ namespace Host
             shop.toggleSky = Array.ConvertAll(sky.togglesSkylight, toggle => toggle.gameObject);
 
             shop.goldText = Label(t, "Gold");
+            Btn(t, "TeleportInfo", shop.OnClickTeleport);
             shop.panelTele = Hidden(Img(t, "TeleportPanel"));
+            Label(shop.panelTele.transform, "Text", "Teleport: past 10000 m, then 200 gold a jump");
+            Btn(shop.panelTele.transform, "Close", shop.ExitPanelTele);
             shop.lockTele = Img(t, "TeleportLock");
+            Btn(t, "DailyGift", shop.OnClickDaiLyGift);
             shop.dailyNoti = Img(t, "DailyBadge");
             shop.dailyTxt = Label(shop.dailyNoti.transform, "Count");
             shop.dailyImgAnim = Img(t, "DailyBlink");
             shop.confirmPanel = Hidden(Img(t, "NotEnoughGold"));
+            Btn(shop.confirmPanel.transform, "Ok", shop.HideConfirmPanel);
+            Btn(t, "Exit", shop.ExitSetting);
             return shop;
         }
 
         /// <summary>
         /// Choice slots in one toggle group: slot i shows a picture and holds the toggle "NameToggle{i}"
         /// (Button, Toggle and the check T that flips it, on one object); every slot but the first also holds a
-        /// lock, and its picture is the one the shop greys.
+        /// lock, the button that buys item i - 1, and its picture is the one the shop greys.
         /// </summary>
-        static Toggle[] Choices<T>(Transform parent, string name, int count, out GameObject[] locks, out Image[] pictures) where T : MonoBehaviour
+        static Toggle[] Choices<T>(Transform parent, string name, int count, UnityAction<int> buy, out GameObject[] locks, out Image[] pictures) where T : MonoBehaviour
         {
             ToggleGroup group = parent.gameObject.AddComponent<ToggleGroup>();
             Toggle[] toggles = new Toggle[count];
@@ -377,7 +427,8 @@ namespace Host
                 go.AddComponent<T>();
                 if (i > 0)
                 {
-                    locks[i - 1] = Img(slot.transform, name + "Lock" + i);
+                    int item = i - 1;
+                    locks[item] = Btn(slot.transform, name + "Lock" + i, () => buy(item)).gameObject;
                     pictures[i - 1] = slot.GetComponent<Image>();
                 }
             }
@@ -392,35 +443,49 @@ namespace Host
         {
             GameObject vr = Ui(root, "MenuSystemVR");
             MenuSystemVR menus = gm.menuSystemVR = vr.AddComponent<MenuSystemVR>();
-            menus.menuLeft = MenuVR(vr.transform, "MenuLeft", out gm.progressBarLeft);
-            menus.menuRight = MenuVR(vr.transform, "MenuRight", out gm.progressBarRight);
+            menus.menuLeft = MenuVR(vr.transform, "MenuLeft", gm, out gm.progressBarLeft);
+            menus.menuRight = MenuVR(vr.transform, "MenuRight", gm, out gm.progressBarRight);
             Button gaze = Btn(menus.menuLeft.transform.Find("RestartMenu"), "GazeHome");
             AutoClickButton auto = gaze.gameObject.AddComponent<AutoClickButton>();
             auto.button = gaze;
             auto.delayTime = 2f;
+            auto.deActiveTime = 0.5f;
             gaze.onClick.AddListener(gm.BackFromVR);
             modes.imageInfo = Hidden(Img(vr.transform, "VRInfo")).GetComponent<Image>();
             modes.textInfo = Label(modes.imageInfo.transform, "Text", "Put the phone in the VR headset");
             return vr;
         }
 
-        static MenuSystem MenuVR(Transform parent, string name, out ProgressBar progress)
+        static MenuSystem MenuVR(Transform parent, string name, GameManager gm, out ProgressBar progress)
         {
             MenuSystem menu = Menu(parent, name);
             progress = Progress(menu.transform);
-            Screen<MenuScreen>(menu, "RestartMenu");
-            Screen<MenuScreen>(menu, "PauseMenu");
+            Transform dead = Screen<MenuScreen>(menu, "RestartMenu").transform;
+            Btn(dead, "Restart", gm.RestartGame, gm.AddRestartVRCount);
+            Btn(dead, "Store", gm.GoStore);
+            Transform pause = Screen<MenuScreen>(menu, "PauseMenu").transform;
+            Btn(pause, "Resume", gm.ResumeGame);
+            Btn(pause, "Restart", gm.RestartGame, gm.AddRestartVRCount);
             StoreMenu2 store = Screen<StoreMenu2>(menu, "StoreMenu");
             Transform s = store.transform;
             store.CreditsText = Label(s, "Credits");
-            store.StatusReward = Label(s, "Reward");
-            store.StatusTheme1 = Label(s, "Theme1");
-            store.StatusTheme2 = Label(s, "Theme2");
-            store.StatusTheme3 = Label(s, "Theme3");
-            store.StatusSkylight = Label(s, "Skylight");
-            store.StatusPro = Label(s, "Pro");
-            store.StatusNoAds = Label(s, "NoAds");
+            store.StatusReward = Status(s, "Reward", store.RewardButtonClick);
+            store.StatusTheme1 = Status(s, "Scifi", store.ScifiThemepackButtonClick);
+            store.StatusTheme2 = Status(s, "Matrix", store.MatrixThemepackButtonClick);
+            store.StatusTheme3 = Status(s, "Autumn", store.SoccerThemepackButtonClick);
+            store.StatusSkylight = Status(s, "Skylight", store.SkylightThemeButtonClick);
+            store.StatusPro = Status(s, "Pro", store.UpgradeProButtonClick);
+            store.StatusNoAds = Status(s, "NoAds", store.BuyNoAdsButtonClick);
+            Btn(s, "Exit", store.ExitStore);
             return menu;
+        }
+
+        /// <summary>
+        /// A credits-store button with its status text.
+        /// </summary>
+        static Text Status(Transform parent, string name, UnityAction click)
+        {
+            return Label(Btn(parent, name, click).transform, "Status");
         }
 
         /// <summary>
@@ -527,9 +592,17 @@ namespace Host
             return go;
         }
 
-        static Button Btn(Transform parent, string name)
+        /// <summary>
+        /// A button whose clicks call the given handlers in order, as the inspector wired them.
+        /// </summary>
+        static Button Btn(Transform parent, string name, params UnityAction[] clicks)
         {
-            return Img(parent, name).AddComponent<Button>();
+            Button button = Img(parent, name).AddComponent<Button>();
+            foreach (UnityAction click in clicks)
+            {
+                button.onClick.AddListener(click);
+            }
+            return button;
         }
 
         static Texture2D[] Textures(params string[] names)

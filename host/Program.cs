@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using SA.Common.Models;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -20,15 +21,17 @@ namespace Host
 
         const string help = @"commands:
   wait S                  run S seconds of frames
-  send OBJECT METHOD [ARG] what a button, toggle or event trigger does (OBJECT may be a path A/B), e.g.
-                          send GameManager OnStartBtnClick, send SettingMenu UnlockThemesClick 2, send ThemeToggle3 ToogleClick
-  steer left|right|off    hold the Horizontal axis
+  click NAME              press a shown, enabled [button] or toggle that show lists (NAME, or a path such
+                          as PauseMenu/Home), e.g. click Start, click TabColor, click ThemeLock3
+  gaze enter|leave        the VR gaze enters or leaves the gaze button
+  back                    the VR headset's back button
+  steer left|right|off    hold the Horizontal axis (right turns your angle up inside the tunnel)
   key space|escape        release a key
   tap CAROUSEL left|right tap an arrow of ThemeCarousel, ThemeCarouselNormal or SuggestionCarousel
   drag CAROUSEL DX        drag a carousel's panel by DX
   rate RATED|REMIND|DECLINED  answer the open rate dialog
   pause, resume           the application is paused or resumed
-  show                    print the screen in text
+  show                    print the screen in text, the player's angle and what lies ahead
   quit, help";
 
         static GameObject scene;
@@ -44,34 +47,46 @@ namespace Host
             FrameLoop.SendQuit();
         }
 
+        /// <summary>
+        /// Runs one typed command; a mistyped one prints the help and changes nothing.
+        /// </summary>
         static bool Run(string[] words)
         {
             string command = words.Length > 0 ? words[0] : "";
             string arg = words.Length > 1 ? words[1] : "";
+            string arg2 = words.Length > 2 ? words[2] : "";
+            float number;
+            MNDialogResult answer;
             switch (command)
             {
                 case "":
                     break;
-                case "wait":
-                    FrameLoop.Run(float.Parse(arg, CultureInfo.InvariantCulture), frame);
+                case "wait" when float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out number):
+                    FrameLoop.Run(number, frame);
                     break;
-                case "send":
-                    Find(arg)?.SendMessage(words[2], words.Length > 3 ? Parse(words[3]) : null);
+                case "click" when arg != "":
+                    Click(arg);
                     break;
-                case "steer":
+                case "gaze" when arg == "enter" || arg == "leave":
+                    Gaze(arg == "enter");
+                    break;
+                case "back":
+                    Back();
+                    break;
+                case "steer" when arg == "left" || arg == "right" || arg == "off":
                     Input.SetAxis("Horizontal", arg == "left" ? -1f : arg == "right" ? 1f : 0f);
                     break;
-                case "key":
+                case "key" when arg == "space" || arg == "escape":
                     Input.PressKeyUp(arg == "space" ? KeyCode.Space : KeyCode.Escape);
                     break;
-                case "tap":
-                    Tap(arg, words[2]);
+                case "tap" when arg2 == "left" || arg2 == "right":
+                    Tap(arg, arg2);
                     break;
-                case "drag":
-                    Drag(arg, float.Parse(words[2], CultureInfo.InvariantCulture));
+                case "drag" when float.TryParse(arg2, NumberStyles.Float, CultureInfo.InvariantCulture, out number):
+                    Drag(arg, number);
                     break;
-                case "rate":
-                    MobileNativeRateUs.Current?.Answer(Enum.Parse<MNDialogResult>(arg, true));
+                case "rate" when Enum.TryParse(arg, true, out answer) && Enum.IsDefined(answer):
+                    MobileNativeRateUs.Current?.Answer(answer);
                     break;
                 case "pause":
                 case "resume":
@@ -92,18 +107,95 @@ namespace Host
         static GameObject Find(string path)
         {
             GameObject go = GameObject.Find(path);
-            if (go == null)
+            if (go == null || !Shown(go.transform))
             {
-                Console.WriteLine("no active object " + path);
+                Console.WriteLine("nothing shown is named " + path);
+                return null;
             }
             return go;
         }
 
-        static object Parse(string word)
+        /// <summary>
+        /// Active, and under no CanvasGroup that is faded out.
+        /// </summary>
+        static bool Shown(Transform t)
         {
-            return int.TryParse(word, out int i) ? i
-                : float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f
-                : bool.TryParse(word, out bool b) ? b : (object)word;
+            for (; t != null; t = t.parent)
+            {
+                CanvasGroup group = t.GetComponent<CanvasGroup>();
+                if (group != null && group.alpha <= 0f)
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// A press as the event system gives it: a shown, interactable button runs its onClick, a
+        /// toggle flips; then the frame it was handled in runs. Anything else changes nothing.
+        /// </summary>
+        public static bool Click(string path)
+        {
+            GameObject go = Find(path);
+            if (go == null)
+            {
+                return false;
+            }
+            Button button = go.GetComponent<Button>();
+            Toggle toggle = go.GetComponent<Toggle>();
+            Selectable target = button != null ? button : toggle;
+            if (target == null || !target.interactable)
+            {
+                Console.WriteLine(path + " is not an enabled button or toggle");
+                return false;
+            }
+            if (button != null)
+            {
+                button.onClick.Invoke();
+            }
+            else
+            {
+                toggle.isOn = !toggle.isOn;
+            }
+            FrameLoop.Step(frame);
+            return true;
+        }
+
+        /// <summary>
+        /// The gaze entering or leaving the shown gaze button.
+        /// </summary>
+        public static bool Gaze(bool enter)
+        {
+            AutoClickButton gaze = UnityEngine.Object.FindObjectOfType<AutoClickButton>();
+            if (gaze == null || !Shown(gaze.transform))
+            {
+                Console.WriteLine("no gaze button is shown");
+                return false;
+            }
+            if (enter)
+            {
+                gaze.Active();
+            }
+            else
+            {
+                gaze.DeActive();
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// The headset's back button, which the VR SDK reports only while the game is in VR.
+        /// </summary>
+        public static bool Back()
+        {
+            if (!SetToModeVR.Instance().GetIsModeVR())
+            {
+                Console.WriteLine("no headset in use");
+                return false;
+            }
+            SetToModeVR.Instance().SendMessage("OnVRBackButton");
+            return true;
         }
 
         /// <summary>
@@ -146,7 +238,11 @@ namespace Host
             Vector3 at = player.transform.position;
             Console.WriteLine($"state {gm.state} | gold {gm.GetGold()} | shields {player.health} | distance {GameManager.LevelManager.TotalDistance:0.0}"
                 + $" | speed {player.Speed:0.0} | record {gm.GetRecord():0.0} | credits +{gm.CurrentCredit} (total {gm.CreditRewardsGM})"
-                + $" | player at ({at.x:0.0}, {at.y:0.0})");
+                + $" | player at ({at.x:0.0}, {at.y:0.0}), angle {player.transform.parent.localEulerAngles.z:0}°");
+            if (gm.state == GameManager.GameState.Playing)
+            {
+                Console.WriteLine("ahead:" + Ahead(player));
+            }
             List<string> items = new List<string>();
             Walk(scene.transform, items);
             if (items.Count > 0)
@@ -162,6 +258,65 @@ namespace Host
             AudioSource music = UnityEngine.Object.FindObjectOfType<SoundManager>().musicSource;
             Console.WriteLine($"music: {(music.clip == null ? "none" : music.clip.name)} {(music.isPlaying ? "playing" : "not playing")}"
                 + $", volume {music.volume:0.00}{(music.mute ? ", muted" : "")}");
+        }
+
+        /// <summary>
+        /// The obstacles and pickups in the next 150 m of tunnel, nearest first: how far ahead each
+        /// begins and the angles of the player's turn at which the player's sphere would meet it.
+        /// </summary>
+        static string Ahead(PlayerControl player)
+        {
+            Vector3 at = player.transform.position;
+            string ahead = "";
+            foreach (BoxCollider box in UnityEngine.Object.FindObjectsOfType<BoxCollider>().OrderBy(b => b.bounds.min.z))
+            {
+                Bounds bounds = box.bounds;
+                if (bounds.max.z < at.z || bounds.min.z > at.z + 150f)
+                {
+                    continue;
+                }
+                bool[] meets = new bool[360];
+                for (int angle = 0; angle < 360; angle++)
+                {
+                    Vector3 p = player.transform.parent.position + Quaternion.AngleAxis(angle, Vector3.forward) * player.transform.localPosition;
+                    p.z = bounds.center.z;
+                    meets[angle] = (bounds.ClosestPoint(p) - p).magnitude <= player.collisionRadius;
+                }
+                string spans = Spans(meets);
+                if (spans != "")
+                {
+                    ahead += $" {box.name} {Mathf.Max(0f, bounds.min.z - at.z):0}m {spans};";
+                }
+            }
+            return ahead == "" ? " nothing" : ahead;
+        }
+
+        /// <summary>
+        /// The runs of angles that are set, each as "from-to°" going up round the circle.
+        /// </summary>
+        static string Spans(bool[] meets)
+        {
+            int start = Array.IndexOf(meets, false);
+            if (start < 0)
+            {
+                return "all round";
+            }
+            List<string> spans = new List<string>();
+            int from = -1;
+            for (int i = 1; i <= 360; i++)
+            {
+                int angle = (start + i) % 360;
+                if (meets[angle] && from < 0)
+                {
+                    from = angle;
+                }
+                else if (!meets[angle] && from >= 0)
+                {
+                    spans.Add($"{from}-{(angle + 359) % 360}°");
+                    from = -1;
+                }
+            }
+            return string.Join(",", spans);
         }
 
         /// <summary>

@@ -122,6 +122,7 @@ namespace UnityEngine
         public Vector3 min => center - extents;
         public Vector3 max => center + extents;
         public void Expand(float amount) { extents += 0.5f * amount * Vector3.one; }
+        public Vector3 ClosestPoint(Vector3 point) => Vector3.Min(Vector3.Max(point, min), max);
     }
 
     public struct Rect

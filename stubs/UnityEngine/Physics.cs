@@ -13,7 +13,10 @@ namespace UnityEngine
         public Vector3 center;
         public Vector3 size = Vector3.one;
 
-        internal Bounds WorldBounds()
+        /// <summary>The world box of the collider's corners.</summary>
+        public Bounds bounds => WorldBounds();
+
+        Bounds WorldBounds()
         {
             Vector3 min = default, max = default;
             for (int i = 0; i < 8; i++)
@@ -30,7 +33,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
         public float distance { get; internal set; }
     }
 
@@ -58,8 +60,6 @@ namespace UnityEngine
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
 
-        static Vector3 ClosestPoint(Bounds b, Vector3 p) => Vector3.Min(Vector3.Max(p, b.min), b.max);
-
         /// <summary>
         /// Sweeps a sphere along the ray against the world box of every enabled BoxCollider on an active
         /// object; boxes the sphere already overlaps at the start are not hit, as in Unity.
@@ -73,8 +73,8 @@ namespace UnityEngine
             foreach (var box in Object.FindObjectsOfType<BoxCollider>())
             {
                 if (!box.enabled || (layerMask & (1 << box.gameObject.layer)) == 0) continue;
-                var b = box.WorldBounds();
-                if ((ClosestPoint(b, origin) - origin).magnitude <= radius) continue;
+                var b = box.bounds;
+                if ((b.ClosestPoint(origin) - origin).magnitude <= radius) continue;
                 // Enter the box grown by the radius, then trace the rounded box from there: the
                 // gap to a convex box never overshoots the first contact.
                 float t = 0f, tExit = maxDistance, gap = float.PositiveInfinity;
@@ -88,12 +88,12 @@ namespace UnityEngine
                 for (int i = 0; i < 100 && t <= tExit && gap > 1e-4f; i++)
                 {
                     var c = origin + t * dir;
-                    gap = (ClosestPoint(b, c) - c).magnitude - radius;
+                    gap = (b.ClosestPoint(c) - c).magnitude - radius;
                     if (gap > 1e-4f) t += gap;
                 }
                 if (gap > 1e-4f || (found && t >= hitInfo.distance)) continue;
                 found = true;
-                hitInfo = new RaycastHit { collider = box, point = ClosestPoint(b, origin + t * dir), distance = t };
+                hitInfo = new RaycastHit { collider = box, distance = t };
             }
             return found;
         }

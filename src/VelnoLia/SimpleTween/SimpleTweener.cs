@@ -50,7 +50,10 @@ namespace VelnoLia.SimpleTween
                 if (tween.Step(Time.unscaledDeltaTime))
                 {
                     tweens.Remove(tween);
-                    if (tween.callback != null) tween.callback();
+                    if (tween.callback != null)
+                    {
+                        tween.callback();
+                    }
                 }
             }
         }

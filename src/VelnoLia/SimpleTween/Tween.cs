@@ -55,10 +55,16 @@ namespace VelnoLia.SimpleTween
 
         internal bool Step(float dt)
         {
-            if (stopped) return true;
+            if (stopped)
+            {
+                return true;
+            }
             elapsed += dt;
             float t = elapsed - delay;
-            if (t < 0f) return false;
+            if (t < 0f)
+            {
+                return false;
+            }
             SetValue(Blend(t < duration ? t / duration : 1f));
             return t >= duration;
         }

@@ -41,10 +41,6 @@ namespace VelnoLia.TunnelRush
 
         public void OnClickGift(int index)
         {
-            if (GameManager.Instance.dailyGiftState[index] != DailyGiftState.Available)
-            {
-                return;
-            }
             SoundManager.PlaySfx("Coin");
             GameManager.Instance.AddAndShowGold(giftGold[index]);
             GameManager.Instance.dailyGiftState[index] = DailyGiftState.Claimed;

@@ -800,7 +800,7 @@ namespace VelnoLia.TunnelRush
             
             
 
-            // A menu return counts as finishing one run for the Autumn trial.
+            // A menu return counts as finishing one run for the theme trials.
             CheckDone1timeTrial();
 
             LoadDataStatusTheme(IndexThemeTypeChooseGM, false);
@@ -1508,19 +1508,19 @@ namespace VelnoLia.TunnelRush
         public void ActiveBuyTheme1()
         {
             Debug.Log("ActiveBuyTheme1");
-            isUnlockTheme1 = true;
+            isUnlockThemes[0] = true;
         }
 
         public void ActiveBuyTheme2()
         {
             Debug.Log("ActiveBuyTheme2");
-            isUnlockTheme2 = true;
+            isUnlockThemes[1] = true;
         }
 
         public void ActiveBuyTheme3()
         {
             Debug.Log("ActiveBuyTheme3");
-            isUnlockTheme3 = true;
+            isUnlockThemes[2] = true;
         }
 
         /// <summary>
@@ -1606,13 +1606,22 @@ namespace VelnoLia.TunnelRush
         }
 
         /// <summary>
-        /// Only counts down while theme 3 is chosen and not bought. At 0 the default theme is saved
-        /// and the player is told the trial expired.
+        /// Only counts down while theme 1 or 3 is chosen and not bought. At 0 the default theme is
+        /// saved and the player is told the trial expired.
         /// </summary>
         public void CheckDone1timeTrial()
         {
             Debug.Log("CheckDone1timeTrial");
-            if (IndexThemeTypeChooseGM == 3 && !isUnlockTheme3 && numberTrialTheme3 > 0)
+            if (IndexThemeTypeChooseGM == 1 && !isUnlockThemes[0] && numberTrialTheme1 > 0)
+            {
+                numberTrialTheme1--;
+                if (numberTrialTheme1 == 0)
+                {
+                    ChooseThemeDefaultWhenExpiredTrial();
+                    new MobileNativeMessage("Expired", "Sci-fi theme expired, watch video to extend.");
+                }
+            }
+            if (IndexThemeTypeChooseGM == 3 && !isUnlockThemes[2] && numberTrialTheme3 > 0)
             {
                 numberTrialTheme3--;
                 if (numberTrialTheme3 == 0)
@@ -1721,8 +1730,9 @@ namespace VelnoLia.TunnelRush
 
         /// <summary>
         /// Index 0 is always usable. For index n ≥ 1 the unlock flag is isUnlockThemes[n-1], so
-        /// that array needs at least 10 entries for index 10. Index 3 may also run on the
-        /// numberTrialTheme3 trial. With isRefreshTheme false only the status label changes.
+        /// that array needs at least 10 entries for index 10. Indices 1 and 3 may also run on their
+        /// numberTrialTheme1 and numberTrialTheme3 trials. With isRefreshTheme false only the
+        /// status label changes.
         /// </summary>
         public void LoadDataStatusTheme(int index, bool isRefreshTheme = true)
         {
@@ -1740,6 +1750,17 @@ namespace VelnoLia.TunnelRush
                 case 1:
                     if (isUnlockThemes[0])
                     {
+                        if (isRefreshTheme)
+                        {
+                            ThemeManager.instance.ChooseTheme(1);
+                            settingMenu.ToggleTheme(index);
+                            ThemeManager.instance.AddTexture();
+                            ThemeManager.instance.SaveData();
+                        }
+                    }
+                    else if (numberTrialTheme1 > 0)
+                    {
+                        statusThemeMainText2.text = trialSTR;
                         if (isRefreshTheme)
                         {
                             ThemeManager.instance.ChooseTheme(1);

@@ -31,7 +31,10 @@ namespace VelnoLia.TunnelRush
         public void DisableCountDown()
         {
             StopAllCoroutines();
-            if (fadeTween != null) fadeTween.Stop();
+            if (fadeTween != null)
+            {
+                fadeTween.Stop();
+            }
             GetComponent<CanvasGroup>().alpha = 0f;
         }
 
@@ -54,7 +57,10 @@ namespace VelnoLia.TunnelRush
         private void Fade(float alpha, float time)
         {
             CanvasGroup group = GetComponent<CanvasGroup>();
-            if (fadeTween != null) fadeTween.Stop();
+            if (fadeTween != null)
+            {
+                fadeTween.Stop();
+            }
             fadeTween = SimpleTweener.AddTween(() => group.alpha, x => group.alpha = x, alpha, time);
         }
     }

@@ -34,13 +34,19 @@ namespace VelnoLia.TunnelRush
             Fade(GetComponent<CanvasGroup>(), 0f, fade, () =>
             {
                 gameObject.SetActive(false);
-                if (callback != null) callback();
+                if (callback != null)
+                {
+                    callback();
+                }
             });
         }
 
         private void Fade(CanvasGroup group, float alpha, float time, Callback callback)
         {
-            if (fadeTween != null) fadeTween.Stop();
+            if (fadeTween != null)
+            {
+                fadeTween.Stop();
+            }
             fadeTween = SimpleTweener.AddTween(() => group.alpha, x => group.alpha = x, alpha, time).OnComplete(callback);
         }
     }

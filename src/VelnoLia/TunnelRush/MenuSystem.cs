@@ -54,7 +54,10 @@ namespace VelnoLia.TunnelRush
             {
                 shown[i].Hide(fade, MenuScreen.TransitionDirection.Back, i == shown.Length - 1 ? callback : null);
             }
-            if (shown.Length == 0 && callback != null) callback();
+            if (shown.Length == 0 && callback != null)
+            {
+                callback();
+            }
             current = null;
             history.Clear();
         }

@@ -55,7 +55,7 @@ namespace VelnoLia.TunnelRush
 
             // Theme 1 is the only product with a trial, and its trial button hides once the theme
             // is owned.
-            if (GameManager.Instance.isUnlockTheme1)
+            if (GameManager.Instance.isUnlockThemes[0])
             {
                 OwnedObject[2].SetActive(true);
                 BuyObject[2].SetActive(false);
@@ -73,7 +73,7 @@ namespace VelnoLia.TunnelRush
             // unlocked.
             LoadStatusTrialTime();
 
-            if (GameManager.Instance.isUnlockTheme2)
+            if (GameManager.Instance.isUnlockThemes[1])
             {
                 BuyObject[3].SetActive(false);
                 OwnedObject[3].SetActive(true);
@@ -98,7 +98,7 @@ namespace VelnoLia.TunnelRush
 
         public void LoadStatusTrialTime()
         {
-            if (GameManager.Instance.isUnlockTheme1)
+            if (GameManager.Instance.isUnlockThemes[0])
                 timeTrial.gameObject.SetActive(false);
             else
             {

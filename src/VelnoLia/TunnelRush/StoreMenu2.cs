@@ -63,7 +63,7 @@ namespace VelnoLia.TunnelRush
                 StatusSkylight.text = ownedSRT;
             }
 
-            if (!GameManager.Instance.isUnlockTheme1)
+            if (!GameManager.Instance.isUnlockThemes[0])
             {
                 StatusTheme1.text = unlockSRT;
             }
@@ -72,7 +72,7 @@ namespace VelnoLia.TunnelRush
                 StatusTheme1.text = ownedSRT;
             }
 
-            if (!GameManager.Instance.isUnlockTheme2)
+            if (!GameManager.Instance.isUnlockThemes[1])
             {
                 StatusTheme2.text = unlockSRT;
             }
@@ -81,7 +81,7 @@ namespace VelnoLia.TunnelRush
                 StatusTheme2.text = ownedSRT;
             }
 
-            if (!GameManager.Instance.isUnlockTheme3)
+            if (!GameManager.Instance.isUnlockThemes[2])
             {
                 // A positive count shows as, e.g., "TRIAL (3)" for 3. Zero or a negative count
                 // shows plain "TRIAL".
@@ -106,15 +106,15 @@ namespace VelnoLia.TunnelRush
             if (GameManager.Instance.IndexThemeTypeChooseGM == 0)
             {
             }
-            else if (GameManager.Instance.IndexThemeTypeChooseGM == 1 && GameManager.Instance.isUnlockTheme1)
+            else if (GameManager.Instance.IndexThemeTypeChooseGM == 1 && GameManager.Instance.isUnlockThemes[0])
             {
                 StatusTheme1.text = activeSTR;
             }
-            else if (GameManager.Instance.IndexThemeTypeChooseGM == 2 && GameManager.Instance.isUnlockTheme2)
+            else if (GameManager.Instance.IndexThemeTypeChooseGM == 2 && GameManager.Instance.isUnlockThemes[1])
             {
                 StatusTheme2.text = activeSTR;
             }
-            else if (GameManager.Instance.IndexThemeTypeChooseGM == 3 && GameManager.Instance.isUnlockTheme3)
+            else if (GameManager.Instance.IndexThemeTypeChooseGM == 3 && GameManager.Instance.isUnlockThemes[2])
             {
                 StatusTheme3.text = activeSTR;
             }
@@ -191,7 +191,7 @@ namespace VelnoLia.TunnelRush
 
         public void ScifiThemepackButtonClick()
         {
-            if (!GameManager.Instance.isUnlockTheme1)
+            if (!GameManager.Instance.isUnlockThemes[0])
             {
                 // The comparison is strict, so exactly 2500 is refused. A balance of 3000 leaves
                 // 500. Credits are taken before the unlock call.
@@ -221,7 +221,7 @@ namespace VelnoLia.TunnelRush
         {
 
             // Does nothing, and shows no message, when theme 3 is owned or no ad is ready.
-            if (!GameManager.Instance.isUnlockTheme3 && UnityAdsHelper.IsReady(zoneId))
+            if (!GameManager.Instance.isUnlockThemes[2] && UnityAdsHelper.IsReady(zoneId))
             {
                 UnityAdsHelper.ShowAd(zoneId, OnFinishedVideoStore2);
             }
