@@ -449,7 +449,7 @@ namespace Host
             AutoClickButton auto = gaze.gameObject.AddComponent<AutoClickButton>();
             auto.button = gaze;
             auto.delayTime = 2f;
-            auto.deActiveTime = 0.5f;
+            auto.deActiveTime = 0.3f;
             gaze.onClick.AddListener(gm.BackFromVR);
             modes.imageInfo = Hidden(Img(vr.transform, "VRInfo")).GetComponent<Image>();
             modes.textInfo = Label(modes.imageInfo.transform, "Text", "Put the phone in the VR headset");

@@ -86,7 +86,14 @@ namespace Host
                     Drag(arg, number);
                     break;
                 case "rate" when Enum.TryParse(arg, true, out answer) && Enum.IsDefined(answer):
-                    MobileNativeRateUs.Current?.Answer(answer);
+                    if (MobileNativeRateUs.Current == null)
+                    {
+                        Console.WriteLine("no rate dialog is open");
+                    }
+                    else
+                    {
+                        MobileNativeRateUs.Current.Answer(answer);
+                    }
                     break;
                 case "pause":
                 case "resume":

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Host;
 using UnityEngine;
 using VelnoLia.TunnelRush;
@@ -46,10 +47,12 @@ namespace Tests
             FrameLoop.Run(seconds);
         }
 
+        protected static PlayerControl P => GameManager.Player;
+
         /// <summary>The main menu's start button, then the control choice's countdown.</summary>
         protected static void StartRun()
         {
-            Send("GameManager", "OnStartBtnClick");
+            Click("Start");
             for (int i = 0; i < 30 && Gm.state != GameManager.GameState.Playing; i++)
             {
                 Run(0.5f);
@@ -57,26 +60,32 @@ namespace Tests
             Assert.Equal(GameManager.GameState.Playing, Gm.state);
         }
 
-        /// <summary>What a crash does, then the death screen's delay.</summary>
-        protected static void Die()
+        /// <summary>A press as the player gives it; it must reach a shown, enabled button or toggle.</summary>
+        protected static void Click(string path)
         {
-            GameManager.Player.crashed = true;
-            GameManager.OnGameOver();
-            Run(2);
+            Assert.True(Program.Click(path), path);
         }
 
-        protected static void Send(string obj, string method, object arg = null)
+        /// <summary>Puts an active T of the tunnel just ahead of the player for one fixed step.</summary>
+        protected static void Meet<T>(Func<T, bool> which = null) where T : Component
         {
-            GameObject target = GameObject.Find(obj);
-            Assert.True(target != null, obj + " is not active");
-            if (arg == null)
-            {
-                target.SendMessage(method);
-            }
-            else
-            {
-                target.SendMessage(method, arg);
-            }
+            T thing = UnityEngine.Object.FindObjectsOfType<T>().First(t => which == null || which(t));
+            thing.transform.position = P.transform.position + 2f * Vector3.forward;
+            FrameLoop.Step(FrameLoop.FixedStep);
+        }
+
+        protected static void Hit()
+        {
+            Meet<BoxCollider>(b => b.gameObject.CompareTag("Obstacle") && b.name != "Arm");
+        }
+
+        /// <summary>An obstacle hit with no shields left, then the death screen's delay.</summary>
+        protected static void Crash()
+        {
+            P.health = 0;
+            Hit();
+            Assert.Equal(GameManager.GameState.Dead, Gm.state);
+            Run(2f);
         }
 
         protected static bool Shown(string name)

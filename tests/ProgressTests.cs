@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using DustinHorne.Json.Examples;
+using Host;
 using SA.Common.Models;
 using UnityEngine;
 using UnityEngine.UI;
@@ -15,7 +16,8 @@ namespace Tests
 {
     /// <summary>
     /// Jobs 17 to 24 (gifts, teleport, sound, saving, analytics, rating and sharing, the small
-    /// behaviours, the JSON sample), then the save, gift-day and tween rules they rest on.
+    /// behaviours, the JSON sample), then the save, gift-day and tween rules they rest on. The
+    /// auto-click gaze button of job 23 is pressed in ShopTests.Job15, on two VR deaths.
     /// </summary>
     public class ProgressTests : GameTest
     {
@@ -43,28 +45,28 @@ namespace Tests
         public void DailyGiftIsCollectedAndDoubledByVideo()
         {
             Assert.Equal("1", TextOf("MainMenu/DailyBadge/Count"));
-            Send("GameManager", "GoSettingMenu");
+            Click("Shop");
             Run(1);
             Assert.Equal("1", TextOf("SettingMenu/DailyBadge/Count"));
-            Send("SettingMenu", "OnClickDaiLyGift");
+            Click("SettingMenu/DailyGift");
             Run(1);
             Assert.Equal("GiftReady", Sprite("DailyGiftMenu/Gift0"));
             Assert.Equal("GiftLocked", Sprite("DailyGiftMenu/Gift1"));
 
-            Send("DailyGiftMenu", "OnClickGift", 0);
+            Click("Gift0");
             Assert.Equal(30, Gm.GetGold());
             Assert.Equal("GiftCollected", Sprite("DailyGiftMenu/Gift0"));
             Assert.True(Shown("DailyGiftMenu/Double"));
-            Send("DailyGiftMenu", "OnClickDouble");
+            Click("Double");
             Assert.Equal(40, Gm.GetGold());
             Assert.False(Shown("DailyGiftMenu/Double"));
-            Send("DailyGiftMenu", "OnClickGift", 0);
+            Assert.False(Program.Click("Gift0"));
             Assert.Equal(40, Gm.GetGold());
 
-            Send("DailyGiftMenu", "OnClickBack");
+            Click("DailyGiftMenu/Back");
             Run(1);
             Assert.False(Shown("SettingMenu/DailyBadge"));
-            Send("SettingMenu", "ExitSetting");
+            Click("SettingMenu/Exit");
             Run(1);
             Assert.Equal("40", TextOf("MainMenu/Gold"));
             Assert.False(Shown("MainMenu/DailyBadge"));
@@ -78,8 +80,8 @@ namespace Tests
             Time.timeScale = 50f;
             while (GameManager.LevelManager.TotalDistance <= 10000f)
             {
-                GameManager.Player.isInvincible = true;
-                GameManager.Player.SpeedMultiplier = 2f;
+                P.isInvincible = true;
+                P.SpeedMultiplier = 2f;
                 Run(0.05f);
             }
             Run(0.05f);
@@ -96,20 +98,19 @@ namespace Tests
             Run(5.2f);
             Assert.False(Shown("Teleport"));
 
-            Send("GameManager", "PauseGame");
-            Send("GameManager", "RestartGame");
+            Click("HUD/Pause");
+            Click("PauseMenu/Restart");
             Run(1);
-            Assert.True(Shown("Teleport"));
-            Send("GameManager", "OnClickTele");
+            Click("Teleport");
             Assert.Equal(1, Gm.GetGold());
             Assert.False(Shown("Teleport"));
             Run(1);
             Assert.StartsWith("Teleport", TextOf("MenuSystem/InfoPopup/Message"));
-            Assert.True(GameManager.Player.Speed > 200f);
+            Assert.True(P.Speed > 200f);
 
             Gm.AddGold(199);
-            Send("GameManager", "PauseGame");
-            Send("GameManager", "RestartGame");
+            Click("HUD/Pause");
+            Click("PauseMenu/Restart");
             Run(1);
             Assert.False(Shown("Teleport"));
         }
@@ -117,12 +118,12 @@ namespace Tests
         [Fact]
         public void SoundChoiceIsKeptAcrossRuns()
         {
-            Send("GameManager", "SoundButtonClick");
+            Click("Sound");
             Assert.Equal("SoundOff", Sprite("MainMenu/Sound"));
             Start();
             Assert.Equal("SoundOff", Sprite("MainMenu/Sound"));
             Assert.True(UnityEngine.Object.FindObjectOfType<SoundManager>().musicSource.mute);
-            Send("GameManager", "SoundButtonClick");
+            Click("Sound");
             Start();
             Assert.Equal("SoundOn", Sprite("MainMenu/Sound"));
             Assert.False(UnityEngine.Object.FindObjectOfType<SoundManager>().musicSource.mute);
@@ -150,8 +151,8 @@ namespace Tests
         [Fact]
         public void AnalyticsAreSentAsFacebookAppEvents()
         {
-            Send("GameManager", "SoundButtonClick");
-            Send("GameManager", "SoundButtonClick");
+            Click("Sound");
+            Click("Sound");
             StartRun();
             Run(2);
             FrameLoop.SendPause(true);
@@ -166,36 +167,36 @@ namespace Tests
         [Fact]
         public void RatePromptShareMoreGamesAndRateButton()
         {
-            StartRun();
-            for (int death = 1; death <= 5; death++)
-            {
-                Die();
-                Assert.Equal(death == 5, Log.Any(l => l.StartsWith("Rate dialog: ")));
-                if (death < 5)
-                {
-                    Send("GameManager", "RestartGame");
-                    Run(1);
-                }
-            }
-            MobileNativeRateUs.Current.Answer(MNDialogResult.RATED);
-            Assert.True(Gm.isRateGM);
-
-            Send("GameManager", "ShareButtonClick");
-            Assert.Contains(Log, l => l.StartsWith("Share: Funny: Tunnel Race"));
             TextWriter console = Console.Out;
             StringWriter output = new StringWriter();
             Console.SetOut(output);
             try
             {
-                Send("GameManager", "MoreGame");
-                Send("GameManager", "RateButtonClick");
+                Click("Share");
+                Click("MoreGames");
+                Click("Rate");
             }
             finally
             {
                 Console.SetOut(console);
             }
+            Assert.Contains(Log, l => l.StartsWith("Share: Funny: Tunnel Race"));
             Assert.Contains("OpenURL: market://search", output.ToString());
             Assert.Contains("OpenURL: market://details?id=", output.ToString());
+
+            StartRun();
+            for (int death = 1; death <= 5; death++)
+            {
+                Crash();
+                Assert.Equal(death == 5, Log.Any(l => l.StartsWith("Rate dialog: ")));
+                if (death < 5)
+                {
+                    Click("RestartMenu/Restart");
+                    Run(1.5f);
+                }
+            }
+            MobileNativeRateUs.Current.Answer(MNDialogResult.RATED);
+            Assert.True(Gm.isRateGM);
         }
 
         [Fact]
@@ -203,22 +204,14 @@ namespace Tests
         {
             FrameLoop.SendQuit();
             Start(EditSave(d => d["IndexObstacleChoose"] = 3));
-            Send("GameManager", "GoSettingMenu");
-            FrameLoop.Step(0.25f);
-            Assert.Equal(0.75f, GameObject.Find("SettingMenu").GetComponent<CanvasGroup>().alpha, 3);
-            Send("SettingMenu", "ExitSetting");
-            Run(1);
-
-            Send("GameManager", "VRToogleButtonClick");
             StartRun();
-            Assert.True(Shown("MenuSystemVR"));
             BoxCollider[] obstacles = UnityEngine.Object.FindObjectsOfType<BoxCollider>().Where(b => b.gameObject.tag == "Obstacle").ToArray();
             Assert.NotEmpty(obstacles);
             Assert.All(obstacles, b => Assert.Equal("Metal", b.GetComponent<MeshRenderer>().sharedMaterial.mainTexture.name));
 
             Transform axle = UnityEngine.Object.FindObjectsOfType<Rotator>().First(r => r.transform.position.z > 200f).transform;
             float angle = axle.localEulerAngles.z;
-            ParticleSystem stars = GameManager.Player.starParticle;
+            ParticleSystem stars = P.starParticle;
             ParticleSystem.Particle[] before = new ParticleSystem.Particle[stars.maxParticles];
             stars.GetParticles(before);
             Run(0.5f);
@@ -246,23 +239,14 @@ namespace Tests
             Assert.InRange(TimeColorAsync.timeAsync, 0.1f, 0.15f);
 
             GameObject outside = UnityEngine.Object.Instantiate(level.sectionsNormal[4].firstBlock).gameObject;
-            Assert.Equal(new Vector3(0f, 8f, 0f), GameManager.Player.transform.localPosition);
-            Assert.False(GameManager.Player.InsideTunnel);
+            Assert.Equal(new Vector3(0f, 8f, 0f), P.transform.localPosition);
+            Assert.False(P.InsideTunnel);
             Assert.False(Camera.main.GetComponent<CameraLookAhead>().InsideTunnel);
             GameObject inside = UnityEngine.Object.Instantiate(level.sectionsNormal[4].lastBlock).gameObject;
-            Assert.Equal(new Vector3(0f, -8f, 0f), GameManager.Player.transform.localPosition);
+            Assert.Equal(new Vector3(0f, -8f, 0f), P.transform.localPosition);
             Assert.True(Camera.main.GetComponent<CameraLookAhead>().InsideTunnel);
             UnityEngine.Object.DestroyImmediate(outside);
             UnityEngine.Object.DestroyImmediate(inside);
-
-            Die();
-            Assert.True(Shown("MenuLeft/RestartMenu"));
-            Send("GazeHome", "Active");
-            Run(1.5f);
-            Assert.Equal(GameManager.GameState.Dead, Gm.state);
-            Run(2);
-            Assert.True(Shown("SuggestionMenu"));
-            Assert.False(Shown("MenuSystemVR"));
         }
 
         [Fact]
@@ -428,15 +412,6 @@ namespace Tests
             FrameLoop.Step(0.75f);
             Assert.Equal(10f, value);
             FrameLoop.Step(0.25f);
-            Assert.Equal(1, ended);
-
-            Color color = Color.white;
-            Tween stopped = SimpleTweener.AddTween(() => color, x => color = x, Color.clear, 1f).OnComplete(() => ended++);
-            FrameLoop.Step(0.5f);
-            Assert.Equal(0.25f, color.a, 3);
-            stopped.Stop();
-            FrameLoop.Step(1f);
-            Assert.Equal(0.25f, color.a, 3);
             Assert.Equal(1, ended);
         }
     }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Host;
 using UnityEngine;
 using VelnoLia.TunnelRush;
 using Xunit;
@@ -14,29 +15,6 @@ namespace Tests
     /// </summary>
     public class RunTests : GameTest
     {
-        static PlayerControl P => GameManager.Player;
-
-        /// <summary>Puts an active T of the tunnel just ahead of the player for one fixed step.</summary>
-        static void Meet<T>(Func<T, bool> which = null) where T : Component
-        {
-            T thing = UnityEngine.Object.FindObjectsOfType<T>().First(t => which == null || which(t));
-            thing.transform.position = P.transform.position + 2f * Vector3.forward;
-            FrameLoop.Step(FrameLoop.FixedStep);
-        }
-
-        static void Hit()
-        {
-            Meet<BoxCollider>(b => b.gameObject.CompareTag("Obstacle") && b.name != "Arm");
-        }
-
-        static void Crash()
-        {
-            P.health = 0;
-            Hit();
-            Assert.Equal(GameManager.GameState.Dead, Gm.state);
-            Run(2f);
-        }
-
         static void SetDistance(float distance)
         {
             typeof(LevelManager).GetField("zOffset", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(GameManager.LevelManager, distance);
@@ -182,7 +160,7 @@ namespace Tests
         {
             StartRun();
             Crash();
-            Send("GameManager", "OnClickButtonRevive");
+            Click("Revive");
             Run(1f);
             Assert.Equal(GameManager.GameState.Playing, Gm.state);
             Assert.False(P.crashed);
@@ -191,7 +169,7 @@ namespace Tests
 
             Run(1.5f);
             Crash();
-            Send("GameManager", "RestartGame");
+            Click("RestartLast");
             Run(1.5f);
             Assert.Equal(GameManager.GameState.Playing, Gm.state);
             Assert.Equal(3, P.health);
@@ -199,20 +177,20 @@ namespace Tests
             Assert.True(GameManager.LevelManager.TotalDistance < 60f);
 
             Crash();
-            Send("GameManager", "OnShowMainMenu");
+            Click("RestartMenu/Home");
             Run(2.5f);
             Assert.True(Shown("MenuSystem/SuggestionMenu"));
             Assert.False(Shown("MenuSystem/MainMenu"));
             Assert.Equal(GameManager.GameState.InMenus, Gm.state);
 
-            Send("GameManager", "SuggestionGoToMain");
+            Click("Skip");
             Run(1f);
             Assert.True(Shown("MenuSystem/MainMenu"));
             Assert.True(Shown("MenuSystem/TutorialPanel/Step1"));
             Assert.False(Gm.isFirstGameOver);
             for (int i = 0; i < 3; i++)
             {
-                Send("TutorialPanel", "OnClickTutorial");
+                Click("TutorialPanel");
             }
             Assert.False(Shown("MenuSystem/TutorialPanel"));
         }
@@ -231,7 +209,7 @@ namespace Tests
             Assert.Equal(distance, GameManager.LevelManager.TotalDistance);
             Assert.False(UnityEngine.Object.FindObjectOfType<SoundManager>().musicSource.isPlaying);
 
-            Send("GameManager", "ResumeGame");
+            Click("PauseMenu/Resume");
             Run(0.5f);
             Assert.Equal(GameManager.GameState.Playing, Gm.state);
             Assert.False(Shown("MenuSystem/PauseMenu"));
@@ -241,14 +219,14 @@ namespace Tests
             Input.PressKeyUp(KeyCode.Escape);
             Run(0.5f);
             Assert.Equal(GameManager.GameState.Paused, Gm.state);
-            Send("GameManager", "ResumeGame");
+            Click("PauseMenu/Resume");
             Run(0.5f);
-            Send("GameManager", "PauseGame");
+            Click("HUD/Pause");
             Run(0.5f);
             Assert.Equal(GameManager.GameState.Paused, Gm.state);
             Assert.True(Shown("MenuSystem/PauseMenu"));
 
-            Send("GameManager", "OnShowMainMenu");
+            Click("PauseMenu/Home");
             Run(2.5f);
             Assert.Equal(GameManager.GameState.InMenus, Gm.state);
             Assert.Equal(1f, Time.timeScale);
@@ -295,12 +273,12 @@ namespace Tests
         [Fact]
         public void VrModeSwitchesObjectSetsShowsMenusInBothEyesAndComesBack()
         {
-            Send("GameManager", "VRToogleButtonClick");
+            Click("VrOff");
             Assert.True(Gm.isVR);
             Assert.True(Shown("MenuSystem/MainMenu/VrOn"));
             Assert.False(Shown("MenuSystem/MainMenu/VrOff"));
 
-            Send("GameManager", "OnStartBtnClick");
+            Click("Start");
             Run(2f);
             Assert.True(Shown("MenuSystemVR/VRInfo"));
             Assert.False(Shown("MenuSystem"));
@@ -315,7 +293,7 @@ namespace Tests
             Run(0.5f);
             Assert.True(Shown("MenuSystemVR/MenuLeft/PauseMenu") && Shown("MenuSystemVR/MenuRight/PauseMenu"));
 
-            Send("GameManager", "OnVRBackButton");
+            Assert.True(Program.Back());
             Run(2f);
             Assert.Equal(GameManager.GameState.InMenus, Gm.state);
             Assert.False(Shown("MenuSystemVR"));
@@ -344,7 +322,7 @@ namespace Tests
         {
             Assert.True(Shown("MenuSystem/RestartMenu/Revive"));
             int gold = Gm.GetGold();
-            Send("GameManager", "OnClickButtonRevive");
+            Click("Revive");
             Assert.Equal(GameManager.GameState.Playing, Gm.state);
             Assert.Equal(gold - cost, Gm.GetGold());
             Run(2.5f);
@@ -359,11 +337,13 @@ namespace Tests
             Assert.Equal("VideoAds", Gm.reviveTyoeImg.texture.name);
             ReviveThenCrash(0);
             Assert.Equal("Gold", Gm.reviveTyoeImg.texture.name);
-            Assert.False(Shown("MenuSystem/RestartMenu/Revive"));
             Assert.True(Shown("MenuSystem/RestartMenu/RestartLast") && Shown("MenuSystem/RestartMenu/HomeLast"));
+            int gold = Gm.GetGold();
+            Assert.False(Program.Click("Revive"));
+            Assert.Equal((gold, GameManager.GameState.Dead), (Gm.GetGold(), Gm.state));
 
             Gm.AddGold(480);
-            Send("GameManager", "RestartGame");
+            Click("RestartLast");
             Run(1.5f);
             Gm.isPro = true;
             Crash();
@@ -388,9 +368,9 @@ namespace Tests
             Assert.Equal(0f, GameManager.RecordDistanceEx);
             Assert.NotEqual("NEW RECORD!", Popup());
 
-            Send("GameManager", "OnShowMainMenu");
+            Click("RestartMenu/Home");
             Run(2.5f);
-            Send("GameManager", "ExModeToggleButtonClick");
+            Click("ExModeOff");
             StartRun();
             Assert.Same(GameManager.LevelManager.sectionsEx, GameManager.LevelManager.GetSections());
             Crash();
@@ -399,9 +379,9 @@ namespace Tests
             Assert.Equal(normal, GameManager.RecordDistanceNormal);
             Assert.Equal(ex, Gm.GetRecord());
 
-            Send("GameManager", "OnShowMainMenu");
+            Click("RestartMenu/Home");
             Run(2.5f);
-            Send("GameManager", "ExModeToggleButtonClick");
+            Click("ExModeOn");
             StartRun();
             Assert.Equal(normal, GameManager.RecordDistanceNormal);
             while (GameManager.LevelManager.TotalDistance <= normal)

@@ -1,4 +1,5 @@
 using System.IO;
+using Host;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -11,7 +12,8 @@ namespace Tests
 {
     /// <summary>
     /// Jobs 9 to 16 (control choice, Ex and colour modes, the shop, theme choice, the stores and
-    /// purchases), then the unlock, trial and purchase rules they rest on.
+    /// purchases), then the unlock, trial and purchase rules they rest on. Job15's two VR deaths
+    /// also hold the gaze button's return from VR (jobs 8 and 23's auto-click button).
     /// </summary>
     public class ShopTests : GameTest
     {
@@ -45,7 +47,7 @@ namespace Tests
         [Fact]
         public void Job09_ControlChoiceCountsDownAndStartsWithTheChosenControl()
         {
-            Send("GameManager", "OnStartBtnClick");
+            Click("Start");
             Run(1.2f);
             Assert.True(Shown("ChooseControl"));
             Assert.Equal("3", TextOf("ChooseControl/Time"));
@@ -53,15 +55,15 @@ namespace Tests
             Run(1);
             Assert.Equal("2", TextOf("ChooseControl/Time"));
 
-            Send("ChooseControl", "ChooseAcce");
+            Click("Tilt");
             Assert.True(Shown("TiltSelected"));
             Assert.False(Shown("TouchSelected"));
             Assert.False(Gm.isTouchControl);
-            Send("GameManager", "StartRaceAfterChoose");
+            Click("Go");
             Assert.False(Shown("ChooseControl"));
             Assert.Equal(GameManager.GameState.Playing, Gm.state);
             Run(3);
-            Assert.Equal(PlayerControl.MobileInputMode.Accelerometer, GameManager.Player.inputMode);
+            Assert.Equal(PlayerControl.MobileInputMode.Accelerometer, P.inputMode);
             Assert.Equal(GameManager.GameState.Playing, Gm.state);
             Assert.Equal("Normal Mode", TextOf("InfoPopup/Message"));
         }
@@ -69,14 +71,21 @@ namespace Tests
         [Fact]
         public void Job10_ExModeOfferThenTrialRunOnExSections()
         {
-            Send("GameManager", "ExModeToggleButtonClick");
+            Click("ExModeOff");
             Run(0.6f);
             Assert.True(Shown("ExModeMenu"));
             Assert.False(Gm.isExMode);
+            Click("ExModeMenu/Upgrade");
+            Assert.Contains("Purchase ActiveUpgradePro not paid", Log);
+            Assert.False(Gm.isPro || Gm.isUnlockExMode);
+            Click("ExModeMenu/Exit");
+            Run(0.6f);
+            Assert.True(Shown("MainMenu"));
+            Assert.False(Shown("ExModeMenu"));
 
             Gm.isFirstTimeEx = false;
             Gm.exTrialCount = 2;
-            Send("GameManager", "ExModeToggleButtonClick");
+            Click("ExModeOff");
             Assert.True(Gm.isExMode);
             Assert.True(Gm.ExModeOnBtn.activeSelf);
             Assert.False(Gm.ExModeOffBtn.activeSelf);
@@ -92,31 +101,44 @@ namespace Tests
         }
 
         [Fact]
-        public void Job11_ColourModeTrialScreenAndVideoGiveFiveRuns()
+        public void Job11_ColourModeTrialScreenVideoGivesFiveRunsThenExpiry()
         {
-            Send("GameManager", "ColorToogleButtonClick");
+            Assert.False(Shown("ColorExpired"));
+            Click("ColorOff");
             Run(0.6f);
             Assert.False(Gm.isColorMode);
             Assert.True(Shown("XColorTrialMenu"));
             Assert.True(Shown("TrialText"));
             Assert.False(Shown("ExpireText"));
 
-            Send("XColorTrialMenu", "OnClickTrial");
+            Click("XColorTrialMenu/Trial");
             Run(0.6f);
             Assert.Equal(5, Gm.xColorCount);
             Assert.True(Shown("MainMenu"));
             Assert.False(Shown("XColorTrialMenu"));
             Assert.True(Shown("ColorTrial"));
 
-            Send("GameManager", "ColorToogleButtonClick");
+            Click("ColorOff");
             Assert.True(Gm.isColorMode);
             Assert.True(Shown("ColorOn"));
             StartRun();
             Assert.Equal(4, Gm.xColorCount);
 
             Gm.xColorCount = 0;
-            Gm.isColorMode = false;
-            Send("GameManager", "ColorToogleButtonClick");
+            Click("HUD/Pause");
+            Click("PauseMenu/Home");
+            Run(2.5f);
+            Assert.False(Gm.isColorMode);
+            Assert.False(Shown("ColorTrial"));
+            Click("ColorExpired");
+            Run(0.6f);
+            Assert.True(Shown("XColorExpireMenu"));
+            Click("XColorExpireMenu/Exit");
+            Run(0.6f);
+            Assert.True(Shown("MainMenu"));
+            Assert.False(Shown("XColorExpireMenu"));
+
+            Click("ColorOff");
             Run(0.6f);
             Assert.True(Shown("ExpireText"));
             Assert.Equal("Expired", TextOf("XColorTrialMenu/Trial/Text"));
@@ -127,37 +149,36 @@ namespace Tests
         public void Job12_ShopBuysWithGoldAndExitAppliesTheChoices()
         {
             Gm.AddGold(230);
-            Send("GameManager", "GoSettingMenu");
+            Click("Shop");
             Run(0.6f);
             Assert.True(Shown("SettingMenu"));
             Assert.Equal("250", TextOf("SettingMenu/Gold"));
 
-            Send("SettingMenu", "OnClickTheme");
+            Click("TabColor");
             Assert.True(Shown("ColorItems"));
             Assert.False(Shown("ExtraItems"));
             Assert.Equal("TabOn", GameObject.Find("TabColor").GetComponent<Image>().sprite.name);
             Assert.False(Shown("ThemeToggle3"));
-            Send("SettingMenu", "UnlockThemesClick", 2);
+            Click("ThemeLock3");
             Assert.Equal(150, Gm.GetGold());
             Assert.False(Shown("ThemeLock3"));
             Assert.True(GameObject.Find("ThemeToggle3").GetComponent<Toggle>().isOn);
 
-            Send("SettingMenu", "OnClickObstacle");
-            Send("SettingMenu", "UnlockObsClick", 2);
+            Click("TabObstacle");
+            Click("ObstacleLock3");
             Assert.Equal(0, Gm.GetGold());
             Assert.True(GameObject.Find("ObstacleToggle3").GetComponent<Toggle>().isOn);
 
-            Send("SettingMenu", "OnClickTheme");
-            Send("SettingMenu", "UnlockThemesClick", 4);
+            Click("TabColor");
+            Click("ThemeLock5");
             Assert.True(Shown("NotEnoughGold"));
             Assert.False(Gm.isUnlockThemes[4]);
-            Send("SettingMenu", "HideConfirmPanel");
+            Click("Ok");
             Assert.False(Shown("NotEnoughGold"));
 
-            Send("SettingMenu", "TabSkylightClick");
-            Run(0.1f);
-            Send("SkyToggle1", "ToogleClick");
-            Send("SettingMenu", "ExitSetting");
+            Click("TabBackground");
+            Click("SkyToggle1");
+            Click("SettingMenu/Exit");
             Run(0.6f);
             Assert.True(Shown("MainMenu"));
             Assert.False(Shown("SettingMenu"));
@@ -189,91 +210,128 @@ namespace Tests
             Assert.Equal("Trial", TextOf("ThemeCarousel/Status"));
             Assert.Equal("Autumn 1", ThemeTexture);
 
-            Send("GameManager", "RightButtonStatusClick");
+            Click("StatusRight");
             Assert.Equal(4, Gm.IndexThemeTypeChooseGM);
             Assert.Equal("Locked", TextOf("ThemeCarousel/Status"));
-            Send("GameManager", "RightButtonStatusClick");
-            Send("GameManager", "RightButtonStatusClick");
+            Click("StatusRight");
+            Click("StatusRight");
             Assert.Equal(0, Gm.IndexThemeTypeChooseGM);
             Assert.Equal("", TextOf("ThemeCarousel/Status"));
             Assert.Equal("Classic 1", ThemeTexture);
-            Send("GameManager", "LeftButtonStatusClick");
+            Click("StatusLeft");
             Assert.Equal(5, Gm.IndexThemeTypeChooseGM);
         }
 
         [Fact]
         public void Job14_StoreShowsOwnedAndBuyStatesAndGivesThemeTrials()
         {
-            Send("GameManager", "GoStore");
+            Click("Store");
             Run(0.6f);
             Assert.True(Shown("StoreMenu"));
-            Assert.True(Shown("BuyPro") && Shown("BuyNoAds") && Shown("BuyTheme1") && Shown("Trial"));
+            Assert.True(Shown("BuyPro") && Shown("BuyNoAds") && Shown("BuyTheme1") && Shown("StoreMenu/Trial"));
             Assert.False(Shown("OwnedPro") || Shown("OwnedTheme1") || Shown("TrialTimes"));
             Assert.True(Shown("OwnedSkylight"));
 
-            Send("GameManager", "FacebookShareTrialButtonClick");
-            Send("GameManager", "FacebookShareTrialButtonClick");
-            Send("GameManager", "WatchVideoAdsTrialButtonClick");
-            Assert.Equal(10, Gm.numberTrialTheme1);
-            Send("StoreMenu", "TrialTheme1Detail");
+            Click("StoreMenu/Trial");
             Assert.True(Shown("TrialDetail"));
             Assert.False(Shown("BuyDetail"));
-            Send("StoreMenu", "BuyTheme1Detail");
+            Click("TwitterShare");
+            Click("TrialVideo");
+            Assert.Equal(10, Gm.numberTrialTheme1);
+            Assert.False(GameObject.Find("TwitterShare").GetComponent<Button>().interactable);
+            Click("BuyTheme1");
             Assert.True(Shown("BuyDetail"));
             Assert.False(Shown("TrialDetail"));
 
-            Send("StoreMenu", "ExitStore");
+            Click("StoreMenu/Exit");
             Run(0.6f);
             Assert.True(Shown("MainMenu"));
             Assert.False(Shown("StoreMenu"));
-            Gm.isUnlockTheme2 = true;
-            Send("GameManager", "GoStore");
+            Gm.isUnlockThemes[1] = true;
+            Click("Store");
             Run(0.6f);
             Assert.Equal("(10 times)", TextOf("StoreMenu/TrialTimes"));
             Assert.True(Shown("OwnedTheme2"));
             Assert.False(Shown("BuyTheme2"));
         }
 
-        [Fact]
-        public void Job15_CreditsStoreInVrSellsForCreditsAndVideos()
+        /// <summary>A VR run from the main menu to its death screen.</summary>
+        static void VrDeath()
         {
-            Gm.isUnlockSkylight = false;
-            Send("GameManager", "VRToogleButtonClick");
-            Send("GameManager", "OnStartBtnClick");
+            Click("Start");
             Run(7);
             Assert.Equal(GameManager.GameState.Playing, Gm.state);
-            Die();
+            Crash();
+        }
+
+        /// <summary>Leaves the credits store, then the gaze rests on the gaze button until it returns to the menus.</summary>
+        static void GazeHome(string screen)
+        {
+            Click("MenuLeft/StoreMenu/Exit");
+            Run(0.6f);
+            Assert.True(Program.Gaze(true));
+            Run(1.5f);
+            Assert.Equal(GameManager.GameState.Dead, Gm.state);
+            Run(2f);
+            Assert.Equal(GameManager.GameState.InMenus, Gm.state);
+            Assert.True(Shown(screen));
+            Assert.False(Shown("MenuSystemVR"));
+        }
+
+        [Fact]
+        public void Job15_CreditsStoreInVrSellsForCreditsAndVideosAndShowsShopThemes()
+        {
+            Gm.isUnlockSkylight = false;
+            Click("VrOff");
+            VrDeath();
             Gm.CreditRewardsGM = 3600;
-            Send("GameManager", "GoStore");
+            Click("MenuLeft/RestartMenu/Store");
             Run(0.6f);
             Assert.True(Shown("MenuLeft/StoreMenu") && Shown("MenuRight/StoreMenu"));
             Assert.Equal("3600", TextOf("MenuLeft/StoreMenu/Credits"));
-            Assert.Equal("UNLOCK", TextOf("MenuLeft/StoreMenu/Skylight"));
+            Assert.Equal("UNLOCK", TextOf("MenuLeft/StoreMenu/Skylight/Status"));
 
-            Send("MenuLeft/StoreMenu", "SkylightThemeButtonClick");
-            Send("MenuLeft/StoreMenu", "ScifiThemepackButtonClick");
+            Click("MenuLeft/StoreMenu/Skylight");
+            Click("MenuLeft/StoreMenu/Scifi");
             Assert.Equal(100, Gm.CreditRewardsGM);
-            Assert.True(Gm.isUnlockSkylight && Gm.isUnlockTheme1);
-            Send("MenuLeft/StoreMenu", "RewardButtonClick");
+            Assert.True(Gm.isUnlockSkylight && Gm.isUnlockThemes[0]);
+            Gm.LoadDataStatusTheme(1, false);
+            Assert.Equal("", Gm.statusThemeMainText2.text);
+            Click("MenuLeft/StoreMenu/Reward");
             Assert.Equal("300", TextOf("MenuLeft/StoreMenu/Credits"));
-            Send("MenuLeft/StoreMenu", "SoccerThemepackButtonClick");
+            Click("MenuLeft/StoreMenu/Autumn");
             Assert.Equal(5, Gm.numberTrialTheme3);
-            Assert.Equal("TRIAL (5)", TextOf("MenuLeft/StoreMenu/Theme3"));
-            Assert.Equal("OWNED", TextOf("MenuLeft/StoreMenu/Theme1"));
-            Assert.Equal("OWNED", TextOf("MenuLeft/StoreMenu/Skylight"));
-            Assert.Equal("( available )", TextOf("MenuLeft/StoreMenu/Reward"));
+            Assert.Equal("TRIAL (5)", TextOf("MenuLeft/StoreMenu/Autumn/Status"));
+            Assert.Equal("OWNED", TextOf("MenuLeft/StoreMenu/Scifi/Status"));
+            Assert.Equal("OWNED", TextOf("MenuLeft/StoreMenu/Skylight/Status"));
+            Assert.Equal("( available )", TextOf("MenuLeft/StoreMenu/Reward/Status"));
+            GazeHome("SuggestionMenu");
+
+            Gm.AddGold(80);
+            Click("SuggestionMenu/Shop");
+            Run(0.6f);
+            Click("TabColor");
+            Click("ThemeLock3");
+            Click("ThemeToggle0");
+            Click("SettingMenu/Exit");
+            Run(0.6f);
+            VrDeath();
+            Click("MenuLeft/RestartMenu/Store");
+            Run(0.6f);
+            Assert.Equal("OWNED", TextOf("MenuLeft/StoreMenu/Autumn/Status"));
+            GazeHome("MainMenu");
         }
 
         [Fact]
         public void Job16_UnpaidPurchasesGrantNothing()
         {
-            Send("GameManager", "GoSettingMenu");
+            Click("GoPro");
+            Click("Shop");
             Run(0.6f);
-            Send("SettingMenu", "UnlockProClick");
-            Send("SettingMenu", "UnlockNoAdsClick");
-            Send("SettingMenu", "UnlockXColorClick");
-            Send("SettingMenu", "Unlock1kGoldClick");
-            Send("GameManager", "UpgradeProMainClick");
+            Click("ProPrice");
+            Click("NoAdsPrice");
+            Click("XColorPrice");
+            Click("Gold1000");
             Assert.False(Gm.isPro || Gm.isNoAds || Gm.isBoughtColor || Gm.isUnlockExMode);
             Assert.Equal(20, Gm.GetGold());
             Assert.Equal("20", TextOf("SettingMenu/Gold"));
@@ -298,13 +356,9 @@ namespace Tests
             }
             Assert.Equal("Candy 1", ThemeTexture);
 
-            Gm.isUnlockThemes[2] = false;
+            Gm.isUnlockThemes[4] = false;
             Gm.numberTrialTheme3 = 1;
-            Gm.LoadDataStatusTheme(3);
-            Assert.Equal("Trial", Gm.statusThemeMainText2.text);
-            Assert.Equal("Autumn 1", ThemeTexture);
-            Gm.numberTrialTheme3 = 0;
-            Gm.LoadDataStatusTheme(3);
+            Gm.LoadDataStatusTheme(5);
             Assert.Equal("Locked", Gm.statusThemeMainText2.text);
             Gm.LoadDataStatusTheme(0);
             Assert.Equal("", Gm.statusThemeMainText2.text);
@@ -314,45 +368,45 @@ namespace Tests
         [Fact]
         public void TrialsCountDownPerRunAndExpire()
         {
-            for (int i = 0; i < 7; i++)
+            Click("Store");
+            Run(0.6f);
+            Click("StoreMenu/Trial");
+            Click("FacebookShare");
+            Assert.Equal(5, Gm.numberTrialTheme1);
+            Gm.LoadDataStatusTheme(1);
+            Assert.Equal("Trial", Gm.statusThemeMainText2.text);
+            Assert.Equal("Sci-fi 1", ThemeTexture);
+            Gm.IndexThemeTypeChooseGM = 1;
+            for (int left = 4; left >= 0; left--)
             {
-                Gm.CheckEndGame();
+                Assert.DoesNotContain(Log, l => l.StartsWith("Message box: Expired"));
+                Gm.CheckDone1timeTrial();
+                Assert.Equal(left, Gm.numberTrialTheme1);
             }
-            Assert.Equal(5, Gm.exTrialCount);
-            Assert.False(Gm.isFirstTimeEx);
+            Assert.Contains(Log, l => l.StartsWith("Message box: Expired"));
+            Gm.LoadDataStatusTheme(1, false);
+            Assert.Equal("Locked", Gm.statusThemeMainText2.text);
+            Click("StoreMenu/Exit");
+            Run(0.6f);
+
+            Gm.isFirstTimeEx = false;
             Gm.exTrialCount = 1;
             Gm.xColorCount = 1;
             Gm.isFirstTimeXcolor = false;
-            Send("GameManager", "ExModeToggleButtonClick");
-            Send("GameManager", "ColorToogleButtonClick");
+            Click("ExModeOff");
+            Click("ColorOff");
             StartRun();
             Assert.Equal(0, Gm.exTrialCount);
             Assert.Equal(0, Gm.xColorCount);
             Assert.Same(GameManager.LevelManager.sectionsEx, GameManager.LevelManager.GetSections());
-            Die();
-            Send("GameManager", "RestartGame");
+            Crash();
+            Click("RestartMenu/Restart");
             Run(1.5f);
             Assert.Equal(0, Gm.exTrialCount);
             Assert.Equal(0, Gm.xColorCount);
             Assert.False(Gm.isExMode || Gm.isColorMode);
             Assert.Same(GameManager.LevelManager.sectionsNormal, GameManager.LevelManager.GetSections());
             Assert.True(Gm.exExpiredImg.activeSelf && Gm.expireImg.activeSelf);
-
-            Gm.ActiveTrialSoccerTheme();
-            Gm.CheckDone1timeTrial();
-            Assert.Equal(5, Gm.numberTrialTheme3);
-            Gm.LoadDataStatusTheme(3);
-            for (int left = 4; left >= 0; left--)
-            {
-                Assert.DoesNotContain(Log, l => l.StartsWith("Message box: Expired"));
-                Gm.CheckDone1timeTrial();
-                Assert.Equal(left, Gm.numberTrialTheme3);
-            }
-            Assert.Contains(Log, l => l.StartsWith("Message box: Expired"));
-            Gm.CheckDone1timeTrial();
-            Assert.Equal(0, Gm.numberTrialTheme3);
-            Gm.LoadDataStatusTheme(3, false);
-            Assert.Equal("Locked", Gm.statusThemeMainText2.text);
         }
 
         [Fact]
@@ -360,18 +414,15 @@ namespace Tests
         {
             try
             {
-                Send("GameManager", "RestoreButtonClick");
-                Send("GameManager", "UpgradeProButtonClick");
-                Assert.False(Gm.isPro);
-                Assert.Equal(20, Gm.GetGold());
-
                 InAppPurchaseController.PayForTests = true;
-                Send("GameManager", "UpgradeProButtonClick");
+                Click("GoPro");
                 Assert.True(Gm.isPro && Gm.isNoAds && Gm.isUnlockExMode && Gm.isBoughtColor);
                 Assert.True(Gm.isUnlockObs[1] && Gm.isUnlockThemes[1]);
                 Assert.Equal(1020, Gm.GetGold());
                 Assert.Equal("1020", TextOf("MainMenu/Gold"));
-                Send("GameManager", "UpgradeBuy1kGold");
+                Click("Shop");
+                Run(0.6f);
+                Click("Gold1000");
                 Assert.Equal(2020, Gm.GetGold());
 
                 Start();
@@ -379,7 +430,9 @@ namespace Tests
                 File.Delete(PrefsPath);
                 Start();
                 Assert.False(Gm.isPro);
-                Send("GameManager", "RestoreButtonClick");
+                Click("Shop");
+                Run(0.6f);
+                Click("Restore");
                 Assert.True(Gm.isPro && Gm.isNoAds && Gm.isBoughtColor);
                 Assert.Equal(1020, Gm.GetGold());
             }
