@@ -357,7 +357,7 @@ namespace Host
                 bool apart = group != null || t.GetComponent<MenuSystem>() != null;
                 List<string> own = apart ? new List<string>() : items;
                 string item = Describe(child);
-                if (item != null && !apart)
+                if (item != null && (!apart || child.GetComponent<Button>() != null))
                 {
                     own.Add(item);
                 }
