@@ -356,10 +356,10 @@ namespace Host
             GrayLockShop gray = shop.grayShop = shop.gameObject.AddComponent<GrayLockShop>();
             shop.imgActive = new Sprite { name = "TabOn" };
             shop.imgDeactive = new Sprite { name = "TabOff" };
-            string[] tabs = Enum.GetNames(typeof(Tab));
+            Tab[] tabs = Enum.GetValues<Tab>();
             UnityAction[] tabClicks = { shop.OnClickExtra, shop.OnClickTheme, shop.OnClickObstacle, shop.TabSkylightClick, shop.OnClickCharacter };
-            shop.Tabs = Array.ConvertAll(tabs, n => Btn(t, "Tab" + n, tabClicks[(int)Enum.Parse<Tab>(n)]).gameObject);
-            shop.TabContents = Array.ConvertAll(tabs, n => Ui(t, n + "Items"));
+            shop.Tabs = Array.ConvertAll(tabs, tab => Btn(t, "Tab" + tab, tabClicks[(int)tab]).gameObject);
+            shop.TabContents = Array.ConvertAll(tabs, tab => Ui(t, tab + "Items"));
             Transform extra = shop.TabContents[(int)Tab.Extra].transform;
             shop.prices = new[] { Btn(extra, "ProPrice", shop.UnlockProClick).gameObject, Btn(extra, "NoAdsPrice", shop.UnlockNoAdsClick).gameObject,
                 Btn(extra, "XColorPrice", shop.UnlockXColorClick).gameObject };

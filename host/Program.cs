@@ -123,7 +123,7 @@ namespace Host
         }
 
         /// <summary>
-        /// Active, and under no CanvasGroup that is faded out.
+        /// Neither t nor any parent has a CanvasGroup that is faded out.
         /// </summary>
         static bool Shown(Transform t)
         {
@@ -208,7 +208,7 @@ namespace Host
         /// <summary>
         /// A tap on a carousel's arrow: the event trigger's click, pressed and released there.
         /// </summary>
-        static void Tap(string carousel, string arrow)
+        public static bool Tap(string carousel, string arrow)
         {
             GameObject go = Find(carousel);
             if (go != null)
@@ -216,12 +216,13 @@ namespace Host
                 Vector2 point = go.transform.Find(arrow == "left" ? "BtnLeft" : "BtnRight").position;
                 go.SendMessage("OnClickThemeBtn", new PointerEventData { position = point, pressPosition = point });
             }
+            return go != null;
         }
 
         /// <summary>
         /// A drag: begin, the panel moved by dx over a frame, end.
         /// </summary>
-        static void Drag(string carousel, float dx)
+        public static bool Drag(string carousel, float dx)
         {
             GameObject go = Find(carousel);
             if (go != null)
@@ -232,6 +233,7 @@ namespace Host
                 FrameLoop.Step(frame);
                 go.SendMessage("EndDrag");
             }
+            return go != null;
         }
 
         /// <summary>
@@ -245,7 +247,7 @@ namespace Host
             Vector3 at = player.transform.position;
             Console.WriteLine($"state {gm.state} | gold {gm.GetGold()} | shields {player.health} | distance {GameManager.LevelManager.TotalDistance:0.0}"
                 + $" | speed {player.Speed:0.0} | record {gm.GetRecord():0.0} | credits +{gm.CurrentCredit} (total {gm.CreditRewardsGM})"
-                + $" | player at ({at.x:0.0}, {at.y:0.0}), angle {player.transform.parent.localEulerAngles.z:0}°");
+                + $" | player at ({at.x:0.0}, {at.y:0.0}), angle {(int)Math.Round(player.transform.parent.localEulerAngles.z) % 360}°");
             if (gm.state == GameManager.GameState.Playing)
             {
                 Console.WriteLine("ahead:" + Ahead(player));
@@ -274,6 +276,11 @@ namespace Host
         static string Ahead(PlayerControl player)
         {
             Vector3 at = player.transform.position;
+            Vector3[] around = new Vector3[360];
+            for (int angle = 0; angle < 360; angle++)
+            {
+                around[angle] = player.transform.parent.position + Quaternion.AngleAxis(angle, Vector3.forward) * player.transform.localPosition;
+            }
             string ahead = "";
             foreach (BoxCollider box in UnityEngine.Object.FindObjectsOfType<BoxCollider>().OrderBy(b => b.bounds.min.z))
             {
@@ -285,7 +292,7 @@ namespace Host
                 bool[] meets = new bool[360];
                 for (int angle = 0; angle < 360; angle++)
                 {
-                    Vector3 p = player.transform.parent.position + Quaternion.AngleAxis(angle, Vector3.forward) * player.transform.localPosition;
+                    Vector3 p = around[angle];
                     p.z = bounds.center.z;
                     meets[angle] = (bounds.ClosestPoint(p) - p).magnitude <= player.collisionRadius;
                 }

@@ -2,7 +2,6 @@ using System.IO;
 using Host;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using VelnoLia.TunnelRush;
 using VRTunnelRace.Ads;
@@ -28,19 +27,13 @@ namespace Tests
 
         static void Drag(string carousel, float dx)
         {
-            GameObject go = GameObject.Find(carousel);
-            go.SendMessage("StartDrag");
-            ((RectTransform)go.transform.Find("Panel")).anchoredPosition += new Vector2(dx, 0f);
-            FrameLoop.Step(1f / 60f);
-            go.SendMessage("EndDrag");
+            Assert.True(Program.Drag(carousel, dx), carousel);
             Run(0.5f);
         }
 
         static void Tap(string carousel, string arrow)
         {
-            GameObject go = GameObject.Find(carousel);
-            Vector2 point = go.transform.Find(arrow).position;
-            go.SendMessage("OnClickThemeBtn", new PointerEventData { position = point, pressPosition = point });
+            Assert.True(Program.Tap(carousel, arrow), carousel);
             Run(0.5f);
         }
 
@@ -198,14 +191,14 @@ namespace Tests
             Assert.Equal(0, Gm.IndexThemeTypeChooseGM);
 
             Gm.isUnlockThemes[1] = true;
-            Tap("ThemeCarousel", "BtnRight");
+            Tap("ThemeCarousel", "right");
             Assert.Equal("Matrix", Centred("ThemeCarousel"));
             Assert.Equal("", TextOf("ThemeCarousel/Status"));
             Assert.Equal(2, Gm.IndexThemeTypeChooseGM);
             Assert.Equal("Matrix 1", ThemeTexture);
 
             Gm.numberTrialTheme3 = 1;
-            Tap("ThemeCarousel", "BtnRight");
+            Tap("ThemeCarousel", "right");
             Assert.Equal("Autumn", Centred("ThemeCarousel"));
             Assert.Equal("Trial", TextOf("ThemeCarousel/Status"));
             Assert.Equal("Autumn 1", ThemeTexture);
