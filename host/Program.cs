@@ -127,15 +127,34 @@ namespace Host
         /// </summary>
         static bool Shown(Transform t)
         {
+            return !AnyGroup(t, group => group.alpha <= 0f);
+        }
+
+        /// <summary>
+        /// As the event system does, a press reaches nothing under a CanvasGroup that blocks no
+        /// raycasts, such as a screen that is leaving.
+        /// </summary>
+        static bool Reached(GameObject go, string name)
+        {
+            if (AnyGroup(go.transform, group => !group.blocksRaycasts))
+            {
+                Console.WriteLine(name + " is on a screen that is leaving and takes no presses");
+                return false;
+            }
+            return true;
+        }
+
+        static bool AnyGroup(Transform t, Func<CanvasGroup, bool> match)
+        {
             for (; t != null; t = t.parent)
             {
                 CanvasGroup group = t.GetComponent<CanvasGroup>();
-                if (group != null && group.alpha <= 0f)
+                if (group != null && match(group))
                 {
-                    return false;
+                    return true;
                 }
             }
-            return true;
+            return false;
         }
 
         /// <summary>
@@ -145,7 +164,7 @@ namespace Host
         public static bool Click(string path)
         {
             GameObject go = Find(path);
-            if (go == null)
+            if (go == null || !Reached(go, path))
             {
                 return false;
             }
@@ -180,6 +199,10 @@ namespace Host
                 Console.WriteLine("no gaze button is shown");
                 return false;
             }
+            if (!Reached(gaze.gameObject, gaze.name))
+            {
+                return false;
+            }
             if (enter)
             {
                 gaze.Active();
@@ -205,12 +228,23 @@ namespace Host
             return true;
         }
 
+        static GameObject Carousel(string name)
+        {
+            GameObject go = Find(name);
+            if (go != null && go.GetComponent<SwipeScrollView>() == null && go.GetComponent<SuggestionScroll>() == null)
+            {
+                Console.WriteLine(name + " is not a carousel");
+                return null;
+            }
+            return go != null && Reached(go, name) ? go : null;
+        }
+
         /// <summary>
         /// A tap on a carousel's arrow: the event trigger's click, pressed and released there.
         /// </summary>
         public static bool Tap(string carousel, string arrow)
         {
-            GameObject go = Find(carousel);
+            GameObject go = Carousel(carousel);
             if (go != null)
             {
                 Vector2 point = go.transform.Find(arrow == "left" ? "BtnLeft" : "BtnRight").position;
@@ -224,7 +258,7 @@ namespace Host
         /// </summary>
         public static bool Drag(string carousel, float dx)
         {
-            GameObject go = Find(carousel);
+            GameObject go = Carousel(carousel);
             if (go != null)
             {
                 RectTransform panel = (RectTransform)go.transform.Find("Panel");

@@ -323,6 +323,7 @@ namespace Tests
             Assert.True(Shown("MenuSystem/RestartMenu/Revive"));
             int gold = Gm.GetGold();
             Click("Revive");
+            Assert.False(Program.Click("Revive"));
             Assert.Equal(GameManager.GameState.Playing, Gm.state);
             Assert.Equal(gold - cost, Gm.GetGold());
             Run(2.5f);

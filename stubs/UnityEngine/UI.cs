@@ -28,6 +28,7 @@ namespace UnityEngine
     public class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1f;
+        public bool blocksRaycasts { get; set; } = true;
     }
 
     public static class RectTransformUtility

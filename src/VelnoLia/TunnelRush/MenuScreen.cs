@@ -5,8 +5,8 @@ namespace VelnoLia.TunnelRush
 {
     /// <summary>
     /// A screen of a MenuSystem, found by its object name. Show activates it and fades its
-    /// CanvasGroup in; Hide fades it out and deactivates it. A new fade stops the one running, so
-    /// only the last transition calls back.
+    /// CanvasGroup in; Hide fades it out and deactivates it, and from its start the screen takes no
+    /// presses. A new fade stops the one running, so only the last transition calls back.
     /// </summary>
     public class MenuScreen : MonoBehaviour
     {
@@ -26,12 +26,15 @@ namespace VelnoLia.TunnelRush
                 group.alpha = 0f;
             }
             gameObject.SetActive(true);
+            group.blocksRaycasts = true;
             Fade(group, 1f, fade, callback);
         }
 
         public virtual void Hide(float fade, TransitionDirection direction = TransitionDirection.Forward, Callback callback = null)
         {
-            Fade(GetComponent<CanvasGroup>(), 0f, fade, () =>
+            CanvasGroup group = GetComponent<CanvasGroup>();
+            group.blocksRaycasts = false;
+            Fade(group, 0f, fade, () =>
             {
                 gameObject.SetActive(false);
                 if (callback != null)
