@@ -119,7 +119,7 @@ namespace Host
                 Console.WriteLine("nothing shown is named " + path);
                 return null;
             }
-            return go;
+            return Reached(go, path) ? go : null;
         }
 
         /// <summary>
@@ -164,7 +164,7 @@ namespace Host
         public static bool Click(string path)
         {
             GameObject go = Find(path);
-            if (go == null || !Reached(go, path))
+            if (go == null)
             {
                 return false;
             }
@@ -236,7 +236,7 @@ namespace Host
                 Console.WriteLine(name + " is not a carousel");
                 return null;
             }
-            return go != null && Reached(go, name) ? go : null;
+            return go;
         }
 
         /// <summary>
@@ -305,7 +305,8 @@ namespace Host
 
         /// <summary>
         /// The obstacles and pickups in the next 150 m of tunnel, nearest first: how far ahead each
-        /// begins and the angles of the player's turn at which the player's sphere would meet it.
+        /// begins and the angles of the player's turn at which the player's sphere touches it where it
+        /// is now.
         /// </summary>
         static string Ahead(PlayerControl player)
         {
