@@ -33,8 +33,8 @@ public class DataManager : MonoBehaviour
 
     protected void Awake()
     {
-        // Any DataManager that is not the one held in _instance removes its whole GameObject.
-        if (_instance != this)
+        // Any DataManager other than one already held in _instance removes its whole GameObject.
+        if (_instance != null && _instance != this)
         {
             Destroy(gameObject);
         }

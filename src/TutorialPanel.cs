@@ -7,6 +7,7 @@ public class TutorialPanel : MonoBehaviour
 
     public void StartTutorial()
     {
+        stepCount = 0;
         GoStep(0);
     }
 

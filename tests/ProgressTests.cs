@@ -46,6 +46,16 @@ namespace Tests
         {
             Assert.Equal("1", TextOf("MainMenu/DailyBadge/Count"));
             Click("Shop");
+            Run(0.8f);
+            GameObject blink = UnityEngine.Object.FindObjectOfType<SettingMenu>().dailyImgAnim;
+            bool blinking = blink.activeSelf;
+            Click("SettingMenu/Exit");
+            for (int i = 0; i < 30; i++)
+            {
+                Run(1f / 60f);
+                Assert.Equal(blinking, blink.activeSelf);
+            }
+            Click("Shop");
             Run(1);
             Assert.Equal("1", TextOf("SettingMenu/DailyBadge/Count"));
             Click("SettingMenu/DailyGift");
@@ -113,6 +123,15 @@ namespace Tests
             Click("PauseMenu/Restart");
             Run(1);
             Assert.False(Shown("Teleport"));
+
+            Gm.AddGold(1);
+            Click("HUD/Pause");
+            Click("PauseMenu/Restart");
+            Run(1);
+            Meet<ItemBoost>();
+            Click("Teleport");
+            Run(5.5f);
+            Assert.True(P.isInvincible);
         }
 
         [Fact]

@@ -52,6 +52,7 @@ namespace Tests
             Assert.All(shown.Where(r => r.gameObject.CompareTag("Tunnel")), r => Assert.Equal("Matrix 1", r.sharedMaterial.mainTexture.name));
             Assert.All(shown.Where(r => r.gameObject.CompareTag("Obstacle")), r => Assert.Equal("Metal", r.sharedMaterial.mainTexture.name));
             Assert.Equal("IntroLoop", Music);
+            Assert.NotNull(UnityEngine.Object.FindObjectOfType<DataManager>());
         }
 
         [Fact]
@@ -112,6 +113,10 @@ namespace Tests
             Assert.True(P.baseSpeed < 45f);
             Run(3f);
             Assert.Equal(0f, Gm.menuSystem.infoPopup.GetComponent<CanvasGroup>().alpha);
+
+            Meet<ItemBoost>();
+            Run(4f);
+            Assert.True(P.isInvincible);
         }
 
         [Fact]
@@ -193,6 +198,8 @@ namespace Tests
                 Click("TutorialPanel");
             }
             Assert.False(Shown("MenuSystem/TutorialPanel"));
+            Gm.StartTutorial();
+            Assert.True(Shown("MenuSystem/TutorialPanel/Step1"));
         }
 
         [Fact]
@@ -253,6 +260,10 @@ namespace Tests
                 {
                     messages.Add(Popup());
                     winAt = GameManager.LevelManager.TotalDistance;
+                    if (Gm.sectionCount == 7)
+                    {
+                        Meet<ItemBoost>();
+                    }
                 }
             }
             Assert.Equal(Enumerable.Repeat("Level Up", 6).Append("Unlock Ex Trial"), messages.Take(7));
@@ -267,6 +278,7 @@ namespace Tests
             Assert.True(Shown("MenuSystem/EndGame"));
             Assert.False(Shown("MenuSystem/RestartMenu"));
             Assert.Equal(20f, P.baseSpeed, 0.5f);
+            Assert.True(P.isInvincible);
             Assert.Equal("IntroLoop", Music);
         }
 

@@ -162,9 +162,7 @@ namespace VelnoLia.TunnelRush
                         break;
                     case SpeedType.Slow:
                         scrollSpeed = player.SlowSpeed;
-                        // In slow mode scrollSpeed uses the slow value, but deltaZ, which drives
-                        // the bend offset, uses normal speed.
-                        deltaZ = player.Speed * Time.deltaTime;
+                        deltaZ = player.SlowSpeed * Time.deltaTime;
                         break;
                 }
 

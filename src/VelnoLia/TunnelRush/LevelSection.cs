@@ -234,7 +234,7 @@ namespace VelnoLia.TunnelRush
             {
                 chosenIndex = 0;
             }
-            else if (blockCount == sectionLength - 1 && lastBlock != null)
+            else if (blockCount == Mathf.CeilToInt(sectionLength) - 1 && lastBlock != null)
             {
                 // lastBlock sits at index 1 when a firstBlock is in front of it, otherwise at 0.
                 chosenIndex = firstBlock != null ? 1 : 0;

@@ -439,6 +439,7 @@ namespace VelnoLia.TunnelRush {
             fadeBlood.enabled = false;
         }
         IEnumerator Teleport () {
+            isEffected = true;
             isDuringTele = true;
             isInvincible = true;
             blur.enabled = true;
@@ -451,10 +452,12 @@ namespace VelnoLia.TunnelRush {
         }
 
         public void TeleEffect () {
+            if (isEffected) {
+                StopCoroutine (effectCorou);
+                DisableEffect ();
+            }
             GameManager.Instance.ShowCountDown ("Teleport", teleTime, 0.5f);
-            // The teleport coroutine is not stored in effectCorou, so Boost and Slow cannot cancel
-            // it; only DisableAll stops it.
-            StartCoroutine (Teleport ());
+            effectCorou = StartCoroutine (Teleport ());
         }
 
         public void DisableCollect (bool value) {
@@ -466,6 +469,7 @@ namespace VelnoLia.TunnelRush {
         }
 
         IEnumerator FirstSpeed () {
+            isEffected = true;
             lerpSpeed.SetLerp (40f, 24f, 60f);
             lerpSpeed.enabled = true;
             // The wait matches the 24-second duration passed to SetLerp.
@@ -489,6 +493,10 @@ namespace VelnoLia.TunnelRush {
         }
 
         public void StartWinSpeed () {
+            if (isEffected) {
+                StopCoroutine (effectCorou);
+                blur.enabled = false;
+            }
             StartCoroutine (WinSpeed ());
         }
     }

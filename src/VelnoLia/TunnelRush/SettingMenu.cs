@@ -552,6 +552,10 @@ namespace VelnoLia.TunnelRush
         {
             if (countDaily > 0)
             {
+                if (dailyAimCor != null)
+                {
+                    StopCoroutine(dailyAimCor);
+                }
                 dailyAimCor = StartCoroutine(IEDailyAnim());
             } else
             {
