@@ -53,7 +53,7 @@ namespace VelnoLia.TunnelRush
         public int goldCollect;
         public bool isInShop;
 
-        private const int GOlD_REVIVE = 150;
+        private const int GOLD_REVIVE = 150;
         private const int GOLD_TELE = 200;
         float targetDistance;
         bool brokenRecord;
@@ -653,9 +653,7 @@ namespace VelnoLia.TunnelRush
                         {
                             reviveType = ReviveType.Gold;
                             reviveTyoeImg.texture = goldTexture;
-                            // The gold check uses GOlD_REVIVE; the amount actually charged is set
-                            // in OnClickButtonRevive.
-                            if (GetGold() < GOlD_REVIVE)
+                            if (GetGold() < GOLD_REVIVE)
                             {
                                 DisableAllRevive(true);
                             }
@@ -664,7 +662,7 @@ namespace VelnoLia.TunnelRush
                     case 1:
                         reviveType = ReviveType.Gold;
                         reviveTyoeImg.texture = goldTexture;
-                        if (GetGold() < GOlD_REVIVE)
+                        if (GetGold() < GOLD_REVIVE)
                         {
                             DisableAllRevive(true);
                         }
@@ -713,7 +711,7 @@ namespace VelnoLia.TunnelRush
                     ContinueWithAdvert();
                     break;
                 case ReviveType.Gold:
-                    AddAndShowGold(-150);
+                    AddAndShowGold(-GOLD_REVIVE);
                     dataAnalytic.AddReviveGold(1);
                     ContinueWithAdvert();
                     break;
@@ -2132,7 +2130,7 @@ namespace VelnoLia.TunnelRush
         {
             dataAnalytic.AddTeleCount(1);
             Player.TeleEffect();
-            AddAndShowGold(-200);
+            AddAndShowGold(-GOLD_TELE);
             teleBtn.gameObject.SetActive(false);
         }
 

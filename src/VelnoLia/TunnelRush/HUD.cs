@@ -147,7 +147,7 @@ public class HUD : MonoBehaviour
             RectTransform distRect = distanceText.GetComponent<RectTransform>();
 
             // Kicks the distance text to 1.5× scale; the easing decides where it ends.
-            SimpleTweener.AddTween(() => distRect.localScale, x => distRect.localScale = x, 3f * 0.5f * Vector3.one, 0.5f).Ease(Easing.EaseKick);
+            SimpleTweener.AddTween(() => distRect.localScale, x => distRect.localScale = x, 1.5f * Vector3.one, 0.5f).Ease(Easing.EaseKick);
     }
 
         public void ShowGold(int count)

@@ -211,7 +211,7 @@ namespace VelnoLia.TunnelRush
                 prices[(int)Price.NoAds].SetActive(true);
             }
 
-            if (GameManager.Instance.isBoughtColor) { prices[2].SetActive(false); }
+            if (GameManager.Instance.isBoughtColor) { prices[(int)Price.XColor].SetActive(false); }
             else
             {
                 prices[(int)Price.XColor].SetActive(true);
@@ -336,7 +336,7 @@ namespace VelnoLia.TunnelRush
             /* Unlock with Gold */
             if (GameManager.Instance.GetGold() >= cost)
             {
-                GameManager.Instance.AddAndShowGold(-100);
+                GameManager.Instance.AddAndShowGold(-cost);
                 GameManager.Instance.isUnlockThemes[themeId] = true;
 
                 // The tab refresh has to reactivate toggleTheme[themeId + 1] before ToogleClick
