@@ -124,8 +124,7 @@ public class DataManager : MonoBehaviour
 
     public void SaveData(Data data)
     {
-        Data currentData = data;
-        string savedString = JsonConvert.SerializeObject(currentData);
+        string savedString = JsonConvert.SerializeObject(data);
         PlayerPrefs.SetString("Data", savedString);
         PlayerPrefs.Save();
     }

@@ -1013,23 +1013,23 @@ namespace VelnoLia.TunnelRush
         int GetCreditRewardWhenGameOver()
         {
             int totalDis = (int)levelManager.TotalDistance;
-            int creditPerHundredMeter = 50;
-            int hundredMeter = 2000;
-            int totalHundredMeter = totalDis / hundredMeter;
-            int leftDis = totalDis % hundredMeter;
+            int creditPerBlock = 50;
+            int blockLength = 2000;
+            int totalBlocks = totalDis / blockLength;
+            int leftDis = totalDis % blockLength;
             int total = 0;
-            if(totalHundredMeter > 0)
+            if(totalBlocks > 0)
             {
-                for (int i = 0; i < totalHundredMeter; i++)
+                for (int i = 0; i < totalBlocks; i++)
                 {
-                    total += (i + 1) * creditPerHundredMeter;
+                    total += (i + 1) * creditPerBlock;
                 }
             }
             
             // Integer division would make the fraction 0, so leftDis is cast to float first. The
             // product is then truncated toward zero.
-            float percentLeftDis = (float)leftDis / hundredMeter;
-            total += ((int)((totalHundredMeter + 1) * creditPerHundredMeter * percentLeftDis));
+            float percentLeftDis = (float)leftDis / blockLength;
+            total += ((int)((totalBlocks + 1) * creditPerBlock * percentLeftDis));
 
             return total;
         }

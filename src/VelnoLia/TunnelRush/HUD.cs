@@ -85,18 +85,14 @@ public class HUD : MonoBehaviour
     public void Show()
     {
             CheckInit();
-            RectTransform distRect = distancePanel.GetComponent<RectTransform>();
-            RectTransform moneyRect = goldPanel.GetComponent<RectTransform> ();
-            RectTransform spdRect = speedPanel.GetComponent<RectTransform>();
-            RectTransform shieldRect = shieldPanel.GetComponent<RectTransform>();
 
             var easeInTime = 0.5f;
             // Each panel starts 200 units off its edge (left for distance and speed, right for
             // gold and shield) and slides back to its rest spot; -85.6 is the y of the second row.
-            SimpleTweener.AddTween(() => new Vector2(-200f, 0f), x => distRect.anchoredPosition = x, Vector2.zero, easeInTime);
-            SimpleTweener.AddTween(() => new Vector2(-200, -85.6f), x => spdRect.anchoredPosition = x, new Vector2(0, -85.6f), easeInTime);
-            SimpleTweener.AddTween(() => new Vector2(200f, 0f), x => moneyRect.anchoredPosition = x, Vector2.zero, easeInTime);
-            SimpleTweener.AddTween(() => new Vector2(200f, -85.6f), x => shieldRect.anchoredPosition = x, new Vector2(0, -85.6f), easeInTime);
+            SimpleTweener.AddTween(() => new Vector2(-200f, 0f), x => distancePanel.anchoredPosition = x, Vector2.zero, easeInTime);
+            SimpleTweener.AddTween(() => new Vector2(-200, -85.6f), x => speedPanel.anchoredPosition = x, new Vector2(0, -85.6f), easeInTime);
+            SimpleTweener.AddTween(() => new Vector2(200f, 0f), x => goldPanel.anchoredPosition = x, Vector2.zero, easeInTime);
+            SimpleTweener.AddTween(() => new Vector2(200f, -85.6f), x => shieldPanel.anchoredPosition = x, new Vector2(0, -85.6f), easeInTime);
             SimpleTweener.AddTween(() => canvasGroup.alpha, x => canvasGroup.alpha = x, 1f, easeInTime);
             // The arrows only appear for touch input: they slide in after 0.3 s, then grow to
             // twice their size and fade out once showArrowsTime has passed.
@@ -128,16 +124,12 @@ public class HUD : MonoBehaviour
     public void Hide()
     {
             CheckInit();
-            RectTransform distRect = distancePanel.GetComponent<RectTransform>();
-            RectTransform spdRect = speedPanel.GetComponent<RectTransform>();
-            RectTransform moneyRect = goldPanel.GetComponent<RectTransform> ();
-            RectTransform shieldRect = shieldPanel.GetComponent<RectTransform>();
             var time = 0.5f;
             // The reverse of Show with an ease-in, so the panels speed up as they leave.
-            SimpleTweener.AddTween(() => Vector2.zero, x => distRect.anchoredPosition = x, new Vector2(-200f, 0f), time).Ease(Easing.EaseIn);
-            SimpleTweener.AddTween(() => new Vector2(0, -85.6f), x => spdRect.anchoredPosition = x, new Vector2(-200, -85.6f), time).Ease(Easing.EaseIn);
-            SimpleTweener.AddTween(() => Vector2.zero, x => moneyRect.anchoredPosition = x, new Vector2(200f, 0f), time).Ease(Easing.EaseIn);
-            SimpleTweener.AddTween(() => new Vector2(0, -85.6f), x => shieldRect.anchoredPosition = x, new Vector2(200, -85.6f), time).Ease(Easing.EaseIn);
+            SimpleTweener.AddTween(() => Vector2.zero, x => distancePanel.anchoredPosition = x, new Vector2(-200f, 0f), time).Ease(Easing.EaseIn);
+            SimpleTweener.AddTween(() => new Vector2(0, -85.6f), x => speedPanel.anchoredPosition = x, new Vector2(-200, -85.6f), time).Ease(Easing.EaseIn);
+            SimpleTweener.AddTween(() => Vector2.zero, x => goldPanel.anchoredPosition = x, new Vector2(200f, 0f), time).Ease(Easing.EaseIn);
+            SimpleTweener.AddTween(() => new Vector2(0, -85.6f), x => shieldPanel.anchoredPosition = x, new Vector2(200, -85.6f), time).Ease(Easing.EaseIn);
             SimpleTweener.AddTween(() => canvasGroup.alpha, x => canvasGroup.alpha = x, 0f, time).Ease(Easing.EaseIn);
     }
 

@@ -264,9 +264,9 @@ namespace VelnoLia.TunnelRush
                 // One of eight 45° steps around the tunnel axis: 0, 45 … 315.
                 newTrans.localEulerAngles = (UnityEngine.Random.Range(0, 8) * 45f) * Vector3.forward;
             }
-            LevelBlock exel = newTrans.GetComponent<LevelBlock>();
+            LevelBlock block = newTrans.GetComponent<LevelBlock>();
             blockCount++;
-            return exel;
+            return block;
         }
 
         /// <summary>

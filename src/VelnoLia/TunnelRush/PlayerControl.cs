@@ -45,7 +45,7 @@ namespace VelnoLia.TunnelRush {
         public GameObject VRCamRight;
 
         // How brief should our invincibility be after we are hurt?
-        const float BROKEN_TINE = 2f;
+        const float BROKEN_TIME = 2f;
         const float FADING_TIME = 2f;
 
         // Internal variables
@@ -66,7 +66,7 @@ namespace VelnoLia.TunnelRush {
         public float maxVel = 2f;
         private float currentSteer = 0.0f;
         private WaitForSeconds fadingTime = new WaitForSeconds (FADING_TIME);
-        private WaitForSeconds brokenTime = new WaitForSeconds (BROKEN_TINE);
+        private WaitForSeconds brokenTime = new WaitForSeconds (BROKEN_TIME);
 
         public ParticleSystem brokenParticle;
         public ParticleSystem starParticle;
@@ -298,9 +298,9 @@ namespace VelnoLia.TunnelRush {
                 collisionRadius, Vector3.forward, out hit, collisionCheckDistance + 2f * collisionRadius)) {
                 if (hit.collider.gameObject.layer == interactLayer) {
                     if (!isDisableCollect) {
-                        Interactable Int = hit.collider.gameObject.GetComponentInParent<Interactable> ();
-                        if (Int != null) {
-                            Int.OnCollected();
+                        Interactable interactable = hit.collider.gameObject.GetComponentInParent<Interactable> ();
+                        if (interactable != null) {
+                            interactable.OnCollected();
                         }
                     }
                 } else {

@@ -17,9 +17,9 @@ namespace VelnoLia.TunnelRush
 
 
         string zoneId = "rewardedVideo";
-        string ownedSRT = "OWNED";
-        string unlockSRT = "UNLOCK";
-        string trialSRT = "TRIAL";
+        string ownedSTR = "OWNED";
+        string unlockSTR = "UNLOCK";
+        string trialSTR = "TRIAL";
         string activeSTR = "ACTIVE";
         string purchaseSTR = "PURCHASE";
 
@@ -42,7 +42,7 @@ namespace VelnoLia.TunnelRush
             }
             else
             {
-                StatusPro.text = ownedSRT;
+                StatusPro.text = ownedSTR;
             }
 
             if (!GameManager.Instance.isNoAds)
@@ -51,34 +51,34 @@ namespace VelnoLia.TunnelRush
             }
             else
             {
-                StatusNoAds.text = ownedSRT;
+                StatusNoAds.text = ownedSTR;
             }
 
             if (!GameManager.Instance.isUnlockSkylight)
             {
-                StatusSkylight.text = unlockSRT;
+                StatusSkylight.text = unlockSTR;
             }
             else
             {
-                StatusSkylight.text = ownedSRT;
+                StatusSkylight.text = ownedSTR;
             }
 
             if (!GameManager.Instance.isUnlockThemes[0])
             {
-                StatusTheme1.text = unlockSRT;
+                StatusTheme1.text = unlockSTR;
             }
             else
             {
-                StatusTheme1.text = ownedSRT;
+                StatusTheme1.text = ownedSTR;
             }
 
             if (!GameManager.Instance.isUnlockThemes[1])
             {
-                StatusTheme2.text = unlockSRT;
+                StatusTheme2.text = unlockSTR;
             }
             else
             {
-                StatusTheme2.text = ownedSRT;
+                StatusTheme2.text = ownedSTR;
             }
 
             if (!GameManager.Instance.isUnlockThemes[2])
@@ -87,17 +87,17 @@ namespace VelnoLia.TunnelRush
                 // shows plain "TRIAL".
                 if (GameManager.Instance.numberTrialTheme3 > 0)
                 {
-                    StatusTheme3.text = trialSRT + " (" + GameManager.Instance.numberTrialTheme3 + ")";
+                    StatusTheme3.text = trialSTR + " (" + GameManager.Instance.numberTrialTheme3 + ")";
                 }
                 else
                 {
-                    StatusTheme3.text = trialSRT;
+                    StatusTheme3.text = trialSTR;
                 }
 
             }
             else
             {
-                StatusTheme3.text = ownedSRT;
+                StatusTheme3.text = ownedSTR;
             }
 
 
