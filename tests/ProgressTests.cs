@@ -15,9 +15,9 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Jobs 17 to 24 (gifts, teleport, sound, saving, analytics, rating and sharing, the small
-    /// behaviours, the JSON sample), then the save, gift-day and tween rules they rest on. The
-    /// auto-click gaze button of job 23 is pressed in ShopTests.Job15, on two VR deaths.
+    /// Gifts, teleport, sound, saving, analytics, rating and sharing, the small behaviours and the
+    /// JSON sample, then the save, gift-day and tween rules they rest on. The auto-click gaze
+    /// button is pressed in ShopTests' credits store test, on two VR deaths.
     /// </summary>
     public class ProgressTests : GameTest
     {

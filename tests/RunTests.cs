@@ -10,8 +10,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Jobs 1 to 8 (start, run, pickups, hits, revive, pause, levels, VR) and the rules they rest
-    /// on: credits, revive choices, records per mode, section block order.
+    /// Start, run, pickups, hits, revive, pause, levels and VR, and the rules they rest on:
+    /// credits, revive choices, records per mode, section block order.
     /// </summary>
     public class RunTests : GameTest
     {

@@ -10,9 +10,9 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Jobs 9 to 16 (control choice, Ex and colour modes, the shop, theme choice, the stores and
-    /// purchases), then the unlock, trial and purchase rules they rest on. Job15's two VR deaths
-    /// also hold the gaze button's return from VR (jobs 8 and 23's auto-click button).
+    /// Control choice, Ex and colour modes, the shop, theme choice, the stores and purchases, then
+    /// the unlock, trial and purchase rules they rest on. The credits store test's two VR deaths
+    /// also hold the gaze button's return from VR (the auto-click button).
     /// </summary>
     public class ShopTests : GameTest
     {
@@ -38,7 +38,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job09_ControlChoiceCountsDownAndStartsWithTheChosenControl()
+        public void ControlChoiceCountsDownAndStartsWithTheChosenControl()
         {
             Click("Start");
             Run(1.2f);
@@ -62,7 +62,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job10_ExModeOfferThenTrialRunOnExSections()
+        public void ExModeOfferThenTrialRunOnExSections()
         {
             Click("ExModeOff");
             Run(0.6f);
@@ -94,7 +94,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job11_ColourModeTrialScreenVideoGivesFiveRunsThenExpiry()
+        public void ColourModeTrialScreenVideoGivesFiveRunsThenExpiry()
         {
             Assert.False(Shown("ColorExpired"));
             Click("ColorOff");
@@ -139,7 +139,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job12_ShopBuysWithGoldAndExitAppliesTheChoices()
+        public void ShopBuysWithGoldAndExitAppliesTheChoices()
         {
             Gm.AddGold(230);
             Click("Shop");
@@ -182,7 +182,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job13_MainMenuCarouselAndArrowsChooseUnlockedThemes()
+        public void MainMenuCarouselAndArrowsChooseUnlockedThemes()
         {
             Drag("ThemeCarousel", -200f);
             Assert.Equal("Sci-fi", Centred("ThemeCarousel"));
@@ -216,7 +216,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job14_StoreShowsOwnedAndBuyStatesAndGivesThemeTrials()
+        public void StoreShowsOwnedAndBuyStatesAndGivesThemeTrials()
         {
             Click("Store");
             Run(0.6f);
@@ -272,7 +272,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job15_CreditsStoreInVrSellsForCreditsAndVideosAndShowsShopThemes()
+        public void CreditsStoreInVrSellsForCreditsAndVideosAndShowsShopThemes()
         {
             Gm.isUnlockSkylight = false;
             Click("VrOff");
@@ -316,7 +316,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job16_UnpaidPurchasesGrantNothing()
+        public void UnpaidPurchasesGrantNothing()
         {
             Click("GoPro");
             Click("Shop");
