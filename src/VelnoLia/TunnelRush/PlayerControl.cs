@@ -182,8 +182,7 @@ namespace VelnoLia.TunnelRush {
                 } else {
                     // Steering scales with acceleration, so after a hit drops acceleration to 0.3
                     // the turn rate also drops to 30%.
-                    float speed = acceleration * speedMultiplier * baseSteerSpeed;
-                    return speed;
+                    return acceleration * speedMultiplier * baseSteerSpeed;
                 }
             }
         }
